@@ -1,0 +1,43 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Twitches the local Z rotation at random while enabled, with a pause before each move.
+/// </summary>
+public class BugHeadTwitch : MonoBehaviour {
+
+    Transform myTransform;
+    Vector3 initialRotation;
+
+    void Awake () {
+        myTransform = transform;
+        initialRotation = myTransform.localRotation.eulerAngles;
+    }
+
+    void OnEnable () {
+        TweenRotate();
+    }
+
+    void TweenRotate () {
+        float duration;
+        float randomRotation = Random.Range(-40, 40);
+        Vector3 pos = myTransform.localRotation.eulerAngles;
+        // Euler angles come back as 0..360, so a read of 350 plus any offset clamps to 20, a swing
+        // through most of a turn.
+        float newRotationZ = Mathf.Clamp(pos.z + randomRotation, -20, 20);
+        // Duration is 1/200 second per degree, capped at 0.1s: a 10 degree turn takes 0.05s.
+        duration = Mathf.Abs((newRotationZ - pos.z)/200f);
+        if (duration > 0.1f) {
+            duration = 0.1f;
+        }
+        pos.z = newRotationZ;
+        myTransform.DOLocalRotate( pos, duration ).SetDelay( Random.Range(0.1f, 2f) ).SetEase( Ease.OutQuad ).OnComplete(() => {
+            TweenRotate();
+        });
+    }
+
+    void OnDisable () {
+        // Kills the tween chain on disable; OnEnable starts it again.
+        DOTween.Kill( myTransform, false );
+    }
+}

@@ -1,0 +1,68 @@
+namespace evil.words {
+	/// <summary>
+	/// __NONE is 0 and so the value of an unset key. Keys are numbered by position, so if they are
+	/// stored or sent as numbers, new keys belong at the end.
+	/// </summary>
+	public enum LocaleKeys {
+		// -- localizable
+		__NONE,
+		GIVE_HINT,
+		USER_FEEDBACK_ASK_NAME,
+		USER_FEEDBACK_DIRTY_ENOUGH,
+		USER_FEEDBACK_LOL_YET,
+		USER_FEEDBACK_HINTS_FOR_REVIEW,
+		WIN_TEXT,
+		NEXT_BUTTON,
+		ERROR_LOADING_STORE,
+		YES_BUTTON,
+		NO_BUTTON,
+		OK_BUTTON,
+		ERROR,
+		PUSH_ASK,
+		ALL_COMPLETE,
+		ALL_COMPLETE_ASK_PUSH,
+		RATE_PUZZLE,
+		SHARE_PUZZLE,
+		STOCK_UP_HINTS,
+		NEXT_PUZZLE,
+		PURCHASE_FAILED,
+		WIN_WINNER,
+		WIN_SLOW,   // [time limited]
+		WIN_BLOW,   // [time limited]
+		WIN_PASSED, // [time limited]
+		WIN_FAST,   // [time limited]
+		HINTS_PURCHASE,
+		SECOND_WORD_HERE,
+		FIRST_WORD_HERE,
+		PLEASE_RATE,
+		BUMMER,
+		NO_HINTS,
+		HINTS,
+		YOU_GOT,
+		YOU_EARNED,
+		FOR_SURE,
+		LOADING, // -- old
+		ERROR_TWITTER,
+		TWITTER_SHARE,
+		CHALLENGE,
+		BRAG,
+		INVITE,
+		FRIENDS,
+		CHALLENGE_SHARE,
+		FAKE_PURCHASE,
+		GET_HINTS,
+		ASK_TWEET_FOR_HINTS,
+		PUSH_SYSTEM_SETTINGS,
+		DAILY_FREE_HINT_ARRIVE,
+		CLAIM_FREE_HINT,
+		DAILY_HINTS_ASK_PUSH,
+		FREE_HINT_NOTIF,
+		DAILY_HINT_TITLE,
+		FIRST_FREE_HINT_MESSAGE,
+		HINT_MINT,
+		SOUND,
+		FEEDBACK,
+		SOMEBODYS_BIRTHDAY,
+		HAPPY_BIRTHDAY,
+	}
+}
