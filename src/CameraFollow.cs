@@ -1,12 +1,10 @@
 using UnityEngine;
 using evil.words.overworld;
 using evil.words;
-using evil.common;
 using evil.analytics;
 using BitBenderGames;
 using evil.words.models;
 using evil.words.ui;
-using evil.words.level;
 
 /// <summary>
 /// Centres the touch camera on the player node after a move or teleport, unless the user is

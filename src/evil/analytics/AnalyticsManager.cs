@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using evil.words;
-using evil.common;
 using evil.words.models;
 using evil.words.ui;
 

@@ -501,6 +501,7 @@ namespace evil.words
 			eventData.Clear();
 
 			DialogManager.Instance.ShowDialog(DialogId.WIN_LEVEL, OverlayId.CELEBRATION, CurrentPuzzle);
+			EffectsManager.Instance.PlayEffect(EffectId.VICTORY_CONFETTI);
 
 			if (CurrentPuzzle.TimeDuration > 0)
 			{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using mixpanel;
-using evil.common;
 using System.Collections.Generic;
 
 namespace evil.analytics.services

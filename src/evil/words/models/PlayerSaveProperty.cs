@@ -27,7 +27,7 @@ namespace evil.words.models {
 		tweets_for_hints,
 		allow_prod_analytics,
 		current_world,
-		is_syrivia_installed,
+		is_evil_apples_installed,
 		zero_hints_tweet_offer,
 		system_push_prompt,
 		last_daily_hints,

@@ -1,9 +1,9 @@
 namespace evil.words.overworld {
 	/// <summary>
-	/// Arrive is 0 and so the trigger of an unset field.
+	/// ArriveAt is 0 and so the trigger of an unset field.
 	/// </summary>
 	public enum NodeActionTrigger {
-		Arrive,
+		ArriveAt,
 		Leave,
 		TeleportIn,
 		TeleportOut,

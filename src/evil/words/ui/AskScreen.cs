@@ -104,7 +104,7 @@ namespace evil.words.ui
 			{
 				string answerText = InputBox.text;
 
-				analytics.AnalyticsManager.Instance.UpdateUserData("name", answerText);
+				evil.analytics.AnalyticsManager.Instance.UpdateUserData("name", answerText);
 				PlayerSaveManager.Instance.DoSaveData(models.PlayerSaveProperty.player_name, answerText);
 			}
 			else

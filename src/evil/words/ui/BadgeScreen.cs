@@ -13,7 +13,7 @@ namespace evil.words.ui
 		public int BadgeValue;
 		public bool PlaySound;
 
-		public BadgeData(BadgeScreen.ScreenMode screenMode, LocaleKeys topKey, LocaleKeys bottomKey, int badgeValue, bool playSound)
+		public BadgeData(BadgeScreen.ScreenMode screenMode, LocaleKeys topKey, LocaleKeys bottomKey, int badgeValue = 0, bool playSound = false)
 		{
 			ScreenMode = screenMode;
 			TopKey = topKey;

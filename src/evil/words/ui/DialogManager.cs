@@ -7,24 +7,6 @@ using evil.words.models;
 
 namespace evil.words.ui
 {
-    public enum OverlayId
-    {
-        DEFAULT,
-        CELEBRATION
-    }
-
-    public enum DialogId
-    {
-        WIN_LEVEL,
-        DEBUG_MENU,
-        HINT_MINT,
-        SYSTEM_ALERT,
-        BADGE,
-        POPUP_MENU
-    }
-
-    public delegate bool BackButtonEvent();
-
     public class DialogManager : MonoBehaviour
     {
         public static event BackButtonEvent OnBackButton;
@@ -84,10 +66,10 @@ namespace evil.words.ui
         /// </summary>
         /// <param name="dialogId">Dialog identifier.</param>
         /// <param name="overlayId">Overlay identifier.</param>
-        /// <param name="userData">Data that is passed to the Dialog, not used by all dialogs.</param>
-        public void ShowDialog(DialogId dialogId, OverlayId overlayId, object userData = null)
+        /// <param name="data">Data that is passed to the Dialog, not used by all dialogs.</param>
+        public void ShowDialog(DialogId dialogId, OverlayId overlayId = OverlayId.DEFAULT, object data = null)
         {
-            ShowDialog(dialogId, overlayId, userData, transform);
+            ShowDialog(dialogId, overlayId, data, transform);
         }
 
         public void ShowDialog(LocaleKeys titleText, LocaleKeys bodyText, LocaleKeys buttonText, SystemAlertTag alertTag)
@@ -203,6 +185,7 @@ namespace evil.words.ui
                 {
                      {DialogId.WIN_LEVEL, PrefabPool.prefabs["Victory-UI"]},
                      {DialogId.DEBUG_MENU, PrefabPool.prefabs["DeveloperMenu"]},
+                     {DialogId.TESTER_SURVEY, PrefabPool.prefabs["Ask-Screen"]},
                      {DialogId.HINT_MINT, PrefabPool.prefabs["Hint-Mint-Screen"]},
                      {DialogId.SYSTEM_ALERT, PrefabPool.prefabs["System-Alert"]},
                      {DialogId.BADGE, PrefabPool.prefabs["Badge-Screen"]},

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using TMPro;
 using PathologicalGames;
 using evil;
-using evil.notifications;
 using evil.purchasing;
 using evil.purchasing.models;
 using evil.analytics;

@@ -1,0 +1,160 @@
+// Host: builds game-scene (the puzzle round, its buttons, tutorial, effects, timed screen and dialogs) in code.
+using System;
+using evil.words;
+using evil.words.ui;
+using PathologicalGames;
+using SVGImporter;
+using Spine.Unity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
+using static Host.Pools;
+
+namespace Host
+{
+    public static class GameScene
+    {
+        public static void Build()
+        {
+            var cam = new GameObject("Main Camera");
+            cam.tag = "MainCamera";
+            var camera = cam.AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 960;
+            cam.AddComponent<Skybox>().material = StandInMaterial();
+            var fader = cam.AddComponent<GradientSkyboxFader>();
+            fader.TopColor = new Color32(117, 86, 230, 255);
+            fader.BottomColor = new Color32(69, 136, 237, 255);
+
+            var tiles = CreateTiles(null);
+
+            // Everything below wakes up together when the canvas is activated at the end, with its fields wired.
+            var canvasGo = Host.Build.Canvas("Canvas");
+            canvasGo.SetActive(false);
+            var canvas = canvasGo.transform;
+            var gmGo = Host.Build.Obj("GameManager", canvas);
+            var screen = Ui("GameScreen", canvas, 0, 0, 1080, 1920).transform;
+
+            var header = Ui("Header", screen, 0, 880, 1080, 140).transform;
+            var counter = Ui("LevelCounter", header, -440, 0, 120, 120).AddComponent<LevelCounter>();
+            counter.LevelCircle = Ui("LevelCircle", counter.transform, 0, 0, 120, 120).AddComponent<UICircle>();
+            counter.LevelText = Text("LevelText", counter.transform, "", 0, 0, 120, 120);
+            var mintButton = Btn("HintMintButton", header, "", 150, 0);
+            var mint = mintButton.gameObject.AddComponent<HintMintButton>();
+            mint.Text = LabelOf(mintButton);
+            mintButton.onClick.AddPersistentListener((Action)mint.OpenHintMint);
+            var menuButton = Btn("MenuButton", header, null, 440, 0);
+            menuButton.onClick.AddPersistentListener((Action)menuButton.gameObject.AddComponent<MenuButton>().OpenMenu);
+
+            var question = Text("QuestionText", screen, "", 0, 720, 1000, 160);
+            var first = Zone("FirstWordDropZone", screen, 380, LocaleKeys.FIRST_WORD_HERE);
+            var second = Zone("SecondWordDropZone", screen, 200, LocaleKeys.SECOND_WORD_HERE);
+
+            var grid = Ui("LetterGrid", screen, 0, -300, 1000, 500).AddComponent<LetterGrid>();
+            var switchButton = Btn("SwitchButton", grid.transform, null, 0, 360);
+            var switcher = switchButton.gameObject.AddComponent<SwitchButton>();
+            switcher.BackgroundImage = Svg("Background", switchButton.transform, 0, 0, 100, 100);
+            switcher.ArrowImage = Svg("Arrow", switchButton.transform, 0, 0, 60, 60);
+            grid.SwitchButton = switchButton.transform;
+
+            var hint = Ui("HintBlocks", screen, 0, 560, 1000, 100).AddComponent<Hint>();
+            hint.BlockContainer = hint.transform;
+            var hintButton = Btn("HintButton", screen, "", -270, -820, (Action)hint.OnHintButtonClick);
+            hintButton.gameObject.AddComponent<CanvasGroup>();
+            hintButton.gameObject.AddComponent<HintButton>().BackgroundImage = Svg("Background", hintButton.transform, 0, 0, 300, 100);
+
+            var skelly = Btn("SkellyButton", screen, null, 270, -820);
+            skelly.gameObject.AddComponent<CanvasGroup>();
+            var skellyButton = skelly.gameObject.AddComponent<SkellyButton>();
+            skellyButton.BackgroundImage = Svg("Background", skelly.transform, 0, 0, 300, 100);
+            var head = Ui("Skelly", skelly.transform, 0, 20, 120, 120);
+            head.AddComponent<SVGImage>();
+            var laugh = head.AddComponent<SkellyLaugh>();
+            head.GetComponent<Animator>().AddBehaviour("Laugh", ScriptableObject.CreateInstance<BobbleStateBehaviour>());
+            skelly.onClick.AddPersistentListener((Action)skellyButton.OnClick);
+            skelly.onClick.AddPersistentListener((Action)laugh.StopLaugh);
+            skelly.onClick.AddPersistentListener((Action)laugh.Laugh);
+
+            var timedGo = Ui("TimedPuzzleScreen", screen, 0, 880, 1080, 140);
+            var timed = timedGo.AddComponent<TimedPuzzleScreen>();
+            timed.RenderGroup = timedGo.GetComponent<CanvasGroup>();
+            timed.RenderGroup.alpha = 0;
+            var background = Ui("TimedBackground", timedGo.transform, 0, 0, 1080, 140);
+            timed.BackgroundTransform = (RectTransform)background.transform;
+            timed.BackgroundImage = background.AddComponent<Image>();
+            timed.ContentContainer = (RectTransform)Ui("TimedContent", timedGo.transform, 0, 0, 1080, 140).transform;
+            timed.ForegroundTransform = (RectTransform)Ui("TimedForeground", timedGo.transform, 0, 0, 1080, 140).transform;
+            timed.ForegroundTransform.gameObject.AddComponent<Image>();
+            var clock = Host.Build.Obj("TimedLevelManager", canvas).AddComponent<TimedLevelManager>();
+            clock.TimedScreen = timed;
+            clock.SkyboxFader = fader;
+            clock.TimerText = Text("TimerText", timed.ContentContainer, "", 0, 0, 300, 120);
+            foreach (var part in new Transform[] { timed.BackgroundTransform, timed.ContentContainer, timed.ForegroundTransform })
+                part.gameObject.SetActive(false);
+
+            var ftueLayer = Ui("TutorialLayer", canvas, 0, 0, 1080, 1920).transform;
+            var ftue = Host.Build.Obj("FTUEManager", canvas).AddComponent<FTUEManager>();
+            ftue.ParentCanvas = ftueLayer;
+            ftue.SkellyHandAsset = tiles.prefabs["Skelly-Hand"];
+            ftue.GhostTileAsset = tiles.prefabs["Ghost-Tile"];
+
+            var effects = Effects(canvas);
+
+            // Added after the round's listeners so their Start (subscribing to OnRoundStart) runs before its own.
+            var gm = gmGo.AddComponent<GameManager>();
+            gm.GameScreen = screen.gameObject;
+            gm.HeaderContainer = header.gameObject;
+            gm.CurrentLevelCounter = counter;
+            gm.QuestionText = question;
+            gm.FirstWordDropZone = first;
+            gm.SecondWordDropZone = second;
+            gm.Grid = grid;
+            gm.SwitchButton = switcher;
+            gm.SkellyButton = skelly;
+            switchButton.onClick.AddPersistentListener((Action)gm.ToggleCurrentDropZone);
+
+            CreateDialogManager(canvas, gm);
+            effects.SetAsLastSibling();
+            canvasGo.SetActive(true);
+        }
+
+        static DropZone Zone(string name, Transform parent, float y, LocaleKeys instruction)
+        {
+            var go = Ui(name, parent, 0, y, 900, 150);
+            var zone = go.AddComponent<DropZone>();
+            zone.SVGCanvas = go.AddComponent<SVGImage>();
+            go.AddComponent<BoxCollider2D>().size = new Vector2(900, 150);
+            zone.InstructionTextKey = instruction;
+            var placeholder = Ui("Placeholder", go.transform, 0, 0, 100, 100);
+            zone.PlaceHolderTile = placeholder.AddComponent<PlaceholderTile>();
+            zone.PlaceHolderTile.PlaceholderType = PlaceholderType.DROPZONE;
+            placeholder.SetActive(false);
+            zone.InstructionText = Text("Instruction", go.transform, "", 0, 0, 860, 100);
+            return zone;
+        }
+
+        static SkeletonAnimation Skeleton(string name, Transform parent, float x, float y, float seconds)
+        {
+            var anim = Ui(name, parent, x, y, 400, 400).AddComponent<SkeletonAnimation>();
+            anim.skeletonData.Animations.Add(new Spine.Animation(name, seconds));
+            return anim;
+        }
+
+        static Transform Effects(Transform canvas)
+        {
+            var fx = Ui("Effects", canvas, 0, 0, 1080, 1920).AddComponent<EffectsManager>();
+            var t = fx.transform;
+            fx.VictoryConfettiLeft = Skeleton("ConfettiLeft", t, -400, 500, 2);
+            fx.VictoryConfettiRight = Skeleton("ConfettiRight", t, 400, 500, 2);
+            fx.VictoryConfettiTop = Skeleton("ConfettiTop", t, 0, 800, 2);
+            fx.HintsPurchaseRay = Skeleton("HintsPurchaseRay", t, 0, 0, 1);
+            fx.HintsPurchaseText = Text("HintsPurchaseText", t, L(LocaleKeys.HINTS_PURCHASE), 0, 0, 800, 120);
+            var sparkle = Ui("Sparkle", t, 0, 0, 100, 100);
+            fx.SparklingEffect = sparkle.AddComponent<ParticleSystem>();
+            sparkle.AddComponent<AutoDisableParticle>().WatchedSystem = fx.SparklingEffect;
+            sparkle.SetActive(false);
+            return t;
+        }
+    }
+}
