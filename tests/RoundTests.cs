@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.Linq;
+using evil.words;
+using evil.words.models;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class RoundTests
+    {
+        // The puzzle's tiles that spell the word, in order (each tile used once).
+        static List<string> TilesFor(string word, List<string> tiles)
+        {
+            if (word.Length == 0) return new List<string>();
+            foreach (string tile in tiles.Distinct())
+            {
+                if (!word.StartsWith(tile)) continue;
+                var rest = new List<string>(tiles);
+                rest.Remove(tile);
+                var tail = TilesFor(word.Substring(tile.Length), rest);
+                if (tail != null) { tail.Insert(0, tile); return tail; }
+            }
+            return null;
+        }
+
+        static void PlayWords(Runner game, WordPuzzle puzzle, params string[] words)
+        {
+            var tiles = puzzle.TileData.Select(t => t.text).ToList();
+            foreach (string word in words)
+            {
+                foreach (string tile in TilesFor(word, tiles))
+                {
+                    tiles.Remove(tile);
+                    game.Execute("tap " + tile);
+                }
+            }
+        }
+
+        static Runner StartAt(int puzzleIndex)
+        {
+            var game = TestGame.Start();
+            PlayerSaveManager.Instance.DoSaveData(PlayerSaveProperty.current_level, puzzleIndex);
+            game.Execute("tap Play");
+            return game;
+        }
+
+        [Fact]
+        public void TappingBothAnswersWinsAndARestartResumesAtTheNextPuzzle()
+        {
+            var game = StartAt(0);
+            WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
+
+            PlayWords(game, puzzle, puzzle.Answers[0].text, puzzle.Answers[1].text);
+
+            Assert.Contains("[NextButton]", game.LastScreen);
+            Assert.Equal(1, PlayerSaveManager.Instance.GetSaveProperty<int>(PlayerSaveProperty.current_level));
+            Assert.Equal(1, PlayerSaveManager.Instance.GetSaveProperty<int>(PlayerSaveProperty.puzzles_completed));
+            Assert.Contains("PUZZLE_COMPLETE", game.Log());
+            game.Quit();
+
+            var again = TestGame.Start(dataDir: game.DataDir);
+            again.Execute("tap Play");
+            Assert.Contains(LevelDataManager.Instance.Puzzles[1].Question.text, again.LastScreen);
+        }
+
+        [Fact]
+        public void TheAnswersWinInEitherZone()
+        {
+            var game = StartAt(2);
+            WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
+
+            PlayWords(game, puzzle, puzzle.Answers[1].text, puzzle.Answers[0].text);
+
+            Assert.Equal(puzzle.Answers[1].text, GameManager.Instance.FirstWordDropZone.CurrentPhrase);
+            Assert.Contains("[NextButton]", game.LastScreen);
+        }
+
+        [Fact]
+        public void ATileTooLongForTheZoneBonksAndGoesBack()
+        {
+            var game = StartAt(2);
+            WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
+            string tile = puzzle.TileData.Select(t => t.text).First(t => t.Length > 1);
+            DropZone zone = GameManager.Instance.FirstWordDropZone;
+            zone.MaxTiles = tile.Length - 1;
+
+            game.Execute("tap " + tile);
+
+            Assert.Equal(0, zone.NumTiles);
+            Assert.Empty(zone.Tiles);
+            Assert.Contains("[Sound] INCORRECT", game.Log());
+            Assert.Equal(0, GameManager.Instance.SecondWordDropZone.NumTiles);
+        }
+
+        [Fact]
+        public void ADraggedTileIsPlacedAndATapSendsItBack()
+        {
+            var game = StartAt(2);
+            string tile = GameManager.Instance.CurrentPuzzle.TileData[0].text;
+            DropZone zone = GameManager.Instance.SecondWordDropZone;
+
+            game.Execute("drag " + tile + " SecondWordDropZone");
+            Assert.Equal(tile, zone.CurrentPhrase);
+
+            game.Execute("tap " + tile);
+            Assert.Equal(0, zone.NumTiles);
+            Assert.Equal("", zone.CurrentPhrase);
+        }
+    }
+}
