@@ -2,7 +2,6 @@
 using System;
 using evil.words;
 using evil.words.ui;
-using PathologicalGames;
 using SVGImporter;
 using Spine.Unity;
 using TMPro;
@@ -52,6 +51,7 @@ namespace Host
             var second = Zone("SecondWordDropZone", screen, 200, LocaleKeys.SECOND_WORD_HERE);
 
             var grid = Ui("LetterGrid", screen, 0, -300, 1000, 500).AddComponent<LetterGrid>();
+            RowLayout.Add(grid.gameObject, 20, false, 1000);
             var switchButton = Btn("SwitchButton", grid.transform, null, 0, 360);
             var switcher = switchButton.gameObject.AddComponent<SwitchButton>();
             switcher.BackgroundImage = Svg("Background", switchButton.transform, 0, 0, 100, 100);
@@ -60,9 +60,13 @@ namespace Host
 
             var hint = Ui("HintBlocks", screen, 0, 560, 1000, 100).AddComponent<Hint>();
             hint.BlockContainer = hint.transform;
-            var hintButton = Btn("HintButton", screen, "", -270, -820, (Action)hint.OnHintButtonClick);
-            hintButton.gameObject.AddComponent<CanvasGroup>();
-            hintButton.gameObject.AddComponent<HintButton>().BackgroundImage = Svg("Background", hintButton.transform, 0, 0, 300, 100);
+            RowLayout.Add(hint.gameObject, 6, false);
+            // The label sits on the button itself: HintButton relabels it while the button may be hidden (inactive).
+            var hintGo = Ui("HintButton", screen, -270, -820, 300, 100);
+            hintGo.AddComponent<TextMeshProUGUI>();
+            hintGo.AddComponent<Button>().onClick.AddPersistentListener((Action)hint.OnHintButtonClick);
+            hintGo.AddComponent<CanvasGroup>();
+            hintGo.AddComponent<HintButton>().BackgroundImage = Svg("Background", hintGo.transform, 0, 0, 300, 100);
 
             var skelly = Btn("SkellyButton", screen, null, 270, -820);
             skelly.gameObject.AddComponent<CanvasGroup>();
@@ -71,6 +75,7 @@ namespace Host
             var head = Ui("Skelly", skelly.transform, 0, 20, 120, 120);
             head.AddComponent<SVGImage>();
             var laugh = head.AddComponent<SkellyLaugh>();
+            laugh.bobblingY = 12;
             head.GetComponent<Animator>().AddBehaviour("Laugh", ScriptableObject.CreateInstance<BobbleStateBehaviour>());
             skelly.onClick.AddPersistentListener((Action)skellyButton.OnClick);
             skelly.onClick.AddPersistentListener((Action)laugh.StopLaugh);
@@ -130,7 +135,9 @@ namespace Host
             zone.PlaceHolderTile = placeholder.AddComponent<PlaceholderTile>();
             zone.PlaceHolderTile.PlaceholderType = PlaceholderType.DROPZONE;
             placeholder.SetActive(false);
+            RowLayout.Add(placeholder);
             zone.InstructionText = Text("Instruction", go.transform, "", 0, 0, 860, 100);
+            RowLayout.Add(go, 10, false, 0, true, 20).Ignore = zone.InstructionText.transform;
             return zone;
         }
 

@@ -1,7 +1,6 @@
 // Host: the prefab pools (Tiles, Dialogs, Shop) with the prefabs the game spawns by name, and the DialogManager.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using evil.words;
 using evil.words.ui;
 using evil.word;
@@ -9,8 +8,8 @@ using PathologicalGames;
 using SVGImporter;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace Host
 {
@@ -76,7 +75,9 @@ namespace Host
         public static SpawnPool CreateTiles(Transform parent)
         {
             var pool = NewPool("Tiles", parent);
-            Prefab(pool, "Placeholder-Tile").AddComponent<PlaceholderTile>().PlaceholderType = PlaceholderType.TILE_POOL;
+            var placeholder = Prefab(pool, "Placeholder-Tile");
+            placeholder.AddComponent<PlaceholderTile>().PlaceholderType = PlaceholderType.TILE_POOL;
+            RowLayout.Add(placeholder);
 
             var container = Prefab(pool, "Letter-Tile-Container");
             var tileGo = Ui("Letter-Tile", container.transform, 0, 0, 100, 100);
@@ -84,30 +85,32 @@ namespace Host
             tile.TileImage = tileGo.AddComponent<Image>();
             tile.CanvasGroup = tileGo.AddComponent<CanvasGroup>();
             container.AddComponent<LetterTileContainer>().LetterTileObject = tileGo.transform;
+            RowLayout.Add(tileGo);
+            RowLayout.Add(container);
 
             foreach (var name in new[] { "Tile-Block", "Placeholder-Tile-Block", "Placeholder-Drop-Block" })
             {
-                var go = Prefab(pool, name);
+                var go = Prefab(pool, name, 80, 100);
                 var block = go.AddComponent<TileBlock>();
                 block.Canvas = go.AddComponent<SVGImage>();
-                block.TileText = Text("Letter", go.transform, "", 0, 0, 100, 100);
+                block.TileText = Text("Letter", go.transform, "", 0, 0, 80, 100);
             }
             foreach (var name in new[] { "Tile-Connector", "Tile-Connector-Shadow", "Drop-Placeholder-Tile-Connector" })
-                Prefab(pool, name, 20, 100).AddComponent<SVGImage>();
+                Prefab(pool, name, 12, 100).AddComponent<SVGImage>();
 
-            var hintGo = Prefab(pool, "Hint-Block");
+            var hintGo = Prefab(pool, "Hint-Block", 60, 80);
             var hint = hintGo.AddComponent<HintBlock>();
             hint.RenderGroup = hintGo.AddComponent<CanvasGroup>();
-            hint.LetterText = Text("Letter", hintGo.transform, "", 0, 0, 100, 100);
+            hint.LetterText = Text("HintLetter", hintGo.transform, "", 0, 0, 60, 80);
 
             var hand = Prefab(pool, "Skelly-Hand", 150, 150);
             Svg("Hand", hand.transform, 0, 0, 150, 150);
             Text("Pointer", hand.transform, "\u261D", 0, 0, 150, 150);
 
-            var ghostGo = Prefab(pool, "Ghost-Tile");
+            var ghostGo = Prefab(pool, "Ghost-Tile", 80, 100);
             var ghost = ghostGo.AddComponent<GhostTile>();
             ghost.RenderGroup = ghostGo.AddComponent<CanvasGroup>();
-            for (int i = 0; i < 8; i++) Svg("Ghost-Block", ghostGo.transform, i * 110, 0);
+            for (int i = 0; i < 8; i++) Svg("Ghost-Block", ghostGo.transform, i * 92, 0, 80, 100);
             return pool;
         }
 
@@ -165,8 +168,7 @@ namespace Host
 
             var mint = NewDialog<HintMint>(pool, "Hint-Mint-Screen", DialogId.HINT_MINT, 900, 1300);
             Text("HintMintTitle", mint.transform, L(LocaleKeys.HINT_MINT), 0, 560, 800, 100);
-            mint.LoadingText = Ui("Loading", mint.transform, 0, 0, 800, 100);
-            Text("LoadingText", mint.LoadingText.transform, "", 0, 0, 800, 100);
+            mint.LoadingText = Text("LoadingText", mint.transform, "", 0, 0, 800, 100).gameObject;
             mint.CloseButton = Btn("CloseButton", mint.transform, "X", 380, 580, (Action)mint.Hide);
             mint.TweetButton = Btn("TweetButton", mint.transform, L(LocaleKeys.ASK_TWEET_FOR_HINTS), 0, -520, (Action)mint.OnTweetForHints).gameObject;
 
@@ -175,6 +177,8 @@ namespace Host
             var badge = NewDialog<BadgeScreen>(pool, "Badge-Screen", DialogId.BADGE, 700, 700);
             badge.BadgeImage = Svg("BadgeImage", badge.transform, 0, 0, 400, 400);
             badge.BummedSkelly = Svg("BummedSkelly", badge.transform, 0, -100, 300, 300);
+            Text("BummerText", badge.BummedSkelly.transform, L(LocaleKeys.BUMMER), 0, 200, 600, 100);
+            Text("NoHintsText", badge.BummedSkelly.transform, L(LocaleKeys.NO_HINTS), 0, -200, 600, 100);
             badge.Banner = Svg("Banner", badge.transform, 0, -220, 600, 120);
             badge.TopText = Text("TopText", badge.transform, "", 0, 250, 600, 100);
             badge.CenterText = Text("CenterText", badge.transform, "", 0, 0, 300, 160);
@@ -219,9 +223,8 @@ namespace Host
 
             var item = Build.Prefab("Level-Item");
             ((RectTransform)item.transform).sizeDelta = new Vector2(200, 80);
-            item.AddComponent<Image>();
+            item.AddComponent<TextMeshProUGUI>();
             item.AddComponent<Button>();
-            Text("Text", item.transform, "", 0, 0, 200, 80);
             item.SetActive(false);
             dev.itemTemplate = item;
 
@@ -276,6 +279,7 @@ namespace Host
                     ConditionType = DialogConditionInfo.Condition.ROUND_COMPLETE_PUSH_ENABLED, TargetValue = PushAskAfter,
                     Mode = SystemAlertScreen.Mode.DOUBLE, DialogCopyKey = LocaleKeys.PUSH_ASK,
                     AlertTag = SystemAlertTag.REGISTER_FOR_PUSH, RepeatType = DialogConditionInfo.RepeatTypes.ONCE,
+                    OnConfirm = new UnityEvent(), OnCancel = new UnityEvent(),
                 },
                 new DialogConditionInfo
                 {
@@ -283,6 +287,7 @@ namespace Host
                     ConditionType = DialogConditionInfo.Condition.ROUND_COMPLETE, TargetValue = ReviewAfter,
                     Mode = SystemAlertScreen.Mode.DOUBLE, DialogCopyKey = LocaleKeys.USER_FEEDBACK_HINTS_FOR_REVIEW,
                     AlertTag = SystemAlertTag.HINTS_FOR_REVIEW, RepeatType = DialogConditionInfo.RepeatTypes.ONCE,
+                    OnConfirm = new UnityEvent(), OnCancel = new UnityEvent(),
                 },
             };
         }

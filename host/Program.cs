@@ -16,7 +16,7 @@ string line;
 while (!runner.Quitted && (line = Console.ReadLine()) != null)
 {
     if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
-    Console.WriteLine("> " + line.Trim());
+    if (Console.IsInputRedirected) Console.WriteLine("> " + line.Trim());
     runner.Execute(line);
 }
 runner.Quit();

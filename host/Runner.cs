@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using evil;
 using TMPro;
 using UnityEngine;
@@ -50,7 +51,7 @@ namespace Host
         public static RuntimePlatform ParsePlatform(string name)
         {
             if (string.IsNullOrEmpty(name)) return RuntimePlatform.Android;
-            if (Enum.TryParse(name, true, out RuntimePlatform p)) return p;
+            if (Enum.TryParse(name, true, out RuntimePlatform p) && Enum.IsDefined(p) && !char.IsDigit(name[0])) return p;
             throw new ArgumentException("unknown platform: " + name);
         }
 
@@ -118,7 +119,7 @@ namespace Host
                 default:
                     return "unknown command: " + cmd + " (tap, drag, hold, type, back, focus, notification, wait, quit)";
             }
-            Settle();
+            SettleFrames();
             return null;
         }
 
@@ -143,6 +144,8 @@ namespace Host
             stable += frames;
             if (++frame % Check != 0) return;
             var now = Listing(out _);
+            // A running clock's digits alone do not keep the screen from settling.
+            now = Regex.Replace(now, "[0-9]", "");
             if (now != lastListing) { lastListing = now; stable = 0; }
         }
 
@@ -162,6 +165,12 @@ namespace Host
         }
 
         public void Settle()
+        {
+            stable = 0;
+            SettleFrames();
+        }
+
+        void SettleFrames()
         {
             int n = 0;
             while (n < MaxSettleFrames && (stable < StableFrames || TransitionManager.IsInTransition))
@@ -196,8 +205,30 @@ namespace Host
             return null;
         }
 
+        // What a touch on the object hits: the object, or behind a part that blocks raycasts the nearest one above it.
+        static GameObject HitTarget(GameObject go)
+        {
+            for (var t = go.transform; t != null; t = t.parent)
+                if (!Blocked(t)) return t.gameObject;
+            return null;
+        }
+
+        static bool Blocked(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                var cg = t.GetComponent<CanvasGroup>();
+                if (cg == null || !cg.enabled) continue;
+                if (!cg.blocksRaycasts) return true;
+                if (cg.ignoreParentGroups) return false;
+            }
+            return false;
+        }
+
         public void Tap(GameObject target)
         {
+            target = HitTarget(target);
+            if (target == null) { Step(2); return; }
             var p = ScreenPoint(target);
             var drag = Handler<IDragHandler>(target);
             ExecuteEvents.ExecuteHierarchy(target, Pointer(p, p, drag), ExecuteEvents.pointerDownHandler);
@@ -209,6 +240,8 @@ namespace Host
 
         public void Drag(GameObject from, GameObject to)
         {
+            from = HitTarget(from);
+            if (from == null) { Step(2); return; }
             var a = ScreenPoint(from);
             var b = ScreenPoint(to);
             var drag = Handler<IDragHandler>(from) ?? from;
@@ -318,7 +351,7 @@ namespace Host
             var e = new Entry { Go = go, Visible = alpha > 0, Depth = depth };
             entries.Add(e);
             if (!e.Visible) { AddHidden(t, entries); return; }
-            e.Tappable = IsTappable(go);
+            e.Tappable = IsTappable(go) && !Blocked(t);
             var own = OwnText(go);
             if (e.Tappable)
             {
@@ -403,7 +436,7 @@ namespace Host
             int hash = target.LastIndexOf('#');
             if (hash > 0 && int.TryParse(target.Substring(hash + 1), out var n) && n > 0) { nth = n; target = target.Substring(0, hash); }
             var path = target.Split('/').Select(Squash).ToArray();
-            bool Is(Entry e, string want) => Squash(e.Go.name) == want || (e.Text != null && Squash(e.Text) == want);
+            bool Is(Entry e, string want) => Squash(e.Go.name) == want || (e.Printed && e.Text != null && Squash(e.Text) == want);
             var byGo = new Dictionary<GameObject, Entry>();
             foreach (var e in entries) byGo[e.Go] = e;
             bool Under(Entry e)

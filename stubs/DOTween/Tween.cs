@@ -176,7 +176,7 @@ namespace DG.Tweening
         internal readonly List<Item> items = new List<Item>();
         internal float lastInsert, rendered = -1f;
 
-        internal Sequence() { ease = Ease.Linear; }
+        internal Sequence() { }
 
         internal Sequence Add(float at, Tween t, TweenCallback callback)
         {

@@ -38,7 +38,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr.parentT == null) DestroyNow(g);
+            for (int pass = 0; pass < 5 && objects.Count > 0; pass++)
+                foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr.parentT == null) DestroyNow(g);
+            foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); pendingDestroy.Clear(); coroutines.Clear();
             scenes.Clear(); pendingLoad = null; activeScene = ""; phase = 0;
             Time.ResetClock();

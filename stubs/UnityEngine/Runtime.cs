@@ -196,7 +196,10 @@ namespace UnityEngine
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception)
         {
-            string s = exception.ToString();
+            var lines = new List<string>();
+            foreach (var l in exception.ToString().Split('\n'))
+                if (!l.TrimStart().StartsWith("at System.Reflection.") && !l.TrimStart().StartsWith("at System.RuntimeMethodHandle.")) lines.Add(l.TrimEnd('\r'));
+            string s = string.Join("\n", lines);
             Engine.Exceptions.Add(s);
             Write(s);
         }

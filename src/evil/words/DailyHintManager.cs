@@ -49,6 +49,12 @@ namespace evil.words
             }
         }
 
+        void OnDestroy()
+        {
+            if (_instance == this)
+                SystemAlertScreen.OnSystemAlertClosed -= OnSystemAlertClosed;
+        }
+
         IEnumerator Start()
         {
 

@@ -176,7 +176,7 @@ namespace evil.words
 				hintText = LocaleManager.GetLocalizedString(LocaleKeys.GET_HINTS);
 			}
 
-			GetComponentInChildren<TextMeshProUGUI>().text = hintText;
+			GetComponentInChildren<TextMeshProUGUI>(true).text = hintText;
 
 			if (currentHints != 0 && !button.interactable)
 				button.interactable = true;

@@ -118,7 +118,7 @@ public class DeveloperScreen : Dialog
 			item.transform.SetParent(levelScrollRect.content, false);
 			item.SetActive(true);
 
-			item.GetComponentInChildren<TextMeshProUGUI>().text = "LVL " + (i + 1);
+			item.GetComponentInChildren<TextMeshProUGUI>(true).text = "LVL " + (i + 1);
 			// Copies the loop index so each button captures its own level; capturing i would give
 			// every button the final value.
 			int level = i;

@@ -221,6 +221,8 @@ namespace evil.words.ui
             HintManager.OnHintsCountChanged -= OnHintsChanged;
 
             OverworldManager.OnWorldmapLoaded -= OnWorldmapLoaded;
+
+            SystemAlertScreen.OnSystemAlertClosed -= OnSystemAlertClosed;
         }
         void OnOverlayClosed(Overlay overlay)
         {

@@ -47,8 +47,12 @@ public class HintMint : Dialog
 
     private void OnDestroy()
     {
-        // Drops the handler if the dialog is destroyed before the tweet result arrives.
+        // Drops the handlers if the dialog is destroyed before the tweet result arrives or
+        // without being despawned.
         HintManager.OnTweetedForHints -= OnTweetedForHints;
+        WordPurchaseManager.OnProductsLoaded -= OnProductsLoaded;
+        PurchaseManager.OnPurchaseResult -= OnPurchaseResult;
+        PurchaseManager.OnProductDetailsReceived -= OnProductDetailsReceived;
     }
 
     private void OnSpawned()
@@ -62,7 +66,7 @@ public class HintMint : Dialog
         gameObject.SetActive(false);
         RenderCanvas.alpha = 1.0f;
 
-        LoadingText.GetComponentInChildren<TextMeshProUGUI>().text = LocaleManager.GetLocalizedString(LocaleKeys.LOADING);
+        LoadingText.GetComponentInChildren<TextMeshProUGUI>(true).text = LocaleManager.GetLocalizedString(LocaleKeys.LOADING);
 
         WordPurchaseManager manager = PurchaseManager.Instance as WordPurchaseManager;
         // Refreshes only when products are already loaded; otherwise OnProductsLoaded is expected
@@ -138,7 +142,7 @@ public class HintMint : Dialog
         // Add throws on a repeated id, so each product id may appear only once per load.
         storeItems.Add(productId, entryController);
 
-        Button buyButton = hintEntry.GetComponentInChildren<Button>();
+        Button buyButton = hintEntry.GetComponentInChildren<Button>(true);
         // Pooled rows keep their old listeners; clearing them stops one tap from buying several
         // products.
         buyButton.onClick.RemoveAllListeners();
