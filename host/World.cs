@@ -271,11 +271,21 @@ namespace Host
             randomMove.AnimateFacing = batBody.transform;
             randomMove.MoveRadius = 120; randomMove.MinSpeed = 40; randomMove.MaxSpeed = 80;
 
-            OnNode(start, NodeActionTrigger.Leave, (Action)grave.GetComponent<Shake>().ShakeOnce);
+            OnNode(start, NodeActionTrigger.LeavingOrHavePassed, (Action)grave.GetComponent<Shake>().ShakeOnce);
             OnNode(levels[0], NodeActionTrigger.ArrivingOrHavePassed, (Action)grow.StartAnimation);
             OnNode(levels[1], NodeActionTrigger.ArrivingOrHavePassed, (Action)pingPong.StartRotation);
-            OnNode(levels[2], NodeActionTrigger.ArrivingOrHavePassed, (Action)laugh.Laugh, animator, "Laugh");
+            OnNode(levels[1], NodeActionTrigger.ArrivingOrHavePassed, (Action)laugh.Laugh, animator, "Laugh");
             OnNode(exit, NodeActionTrigger.TeleportOut, (Action)flash.GetComponent<Lightning>().Activate);
+            OnNode(levels[3], NodeActionTrigger.ArriveAt, (Action)Sound(owl, SFXType.OWL_HOOTING).Play);
+            OnNode(levels[4], NodeActionTrigger.ArriveAt, (Action)Sound(bug, SFXType.GIANT_BUG_ENCOUNTER).Play);
+        }
+
+        static PlaySound Sound(GameObject go, SFXType type)
+        {
+            var sound = go.AddComponent<PlaySound>();
+            sound.UseSound = true;
+            sound.Sound = type;
+            return sound;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -30,6 +31,8 @@ namespace evil.purchasing
         /// The products the store was initialised with; null until then.
         /// </summary>
         protected Product[] _products;
+
+        private const float StoreAnswerSeconds = 0.5f;
 
         protected virtual void Awake()
         {
@@ -96,8 +99,8 @@ namespace evil.purchasing
         }
 
         /// <summary>
-        /// The store answers at once; a paid purchase grants the product and plays the purchase
-        /// effect before the result is reported.
+        /// The store's answer comes a moment later, as a real store's does; a paid purchase grants
+        /// the product and plays the purchase effect before the result is reported.
         /// </summary>
         public void BuyProductID(string productId)
         {
@@ -107,6 +110,13 @@ namespace evil.purchasing
                 SendPurchaseResult(productId, null, PurchaseResult.Invalid);
                 return;
             }
+
+            StartCoroutine(Purchase(productId, product));
+        }
+
+        private IEnumerator Purchase(string productId, Product product)
+        {
+            yield return new WaitForSecondsRealtime(StoreAnswerSeconds);
 
             StandInStore.Purchase(productId, (storeProduct, paid) =>
             {

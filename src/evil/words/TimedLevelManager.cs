@@ -137,7 +137,8 @@ namespace evil.words
 			isTimedLevel = false;
 			IsCountingDown = false;
 			Paused = false;
-			TimedScreen.PlayOutro(null);
+			// Once the outro has cleared the screen, the cover is hidden until the next intro.
+			TimedScreen.PlayOutro(() => TimedScreen.RenderGroup.alpha = 0);
 
 			if (OnTimedLevelComplete != null)
 				OnTimedLevelComplete();
