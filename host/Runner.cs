@@ -353,7 +353,8 @@ namespace Host
             if (!e.Visible) { AddHidden(t, entries); return; }
             e.Tappable = IsTappable(go) && !Blocked(t);
             var own = OwnText(go);
-            if (e.Tappable)
+            bool locked = !e.Tappable && IsTappable(go);
+            if (e.Tappable || locked)
             {
                 e.Text = !string.IsNullOrEmpty(own) ? own : JoinedText(t);
                 e.Printed = true;
@@ -364,7 +365,7 @@ namespace Host
                 e.Printed = !absorbed;
             }
             int childDepth = e.Printed ? depth + 1 : depth;
-            bool childAbsorbed = e.Tappable || absorbed;
+            bool childAbsorbed = e.Tappable || locked || absorbed;
             for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), childDepth, alpha, childAbsorbed, entries);
         }
 

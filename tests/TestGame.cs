@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using evil.words;
 using Host;
 using Xunit;
 
@@ -13,6 +14,10 @@ namespace Tests
     {
         public static Runner Start(string platform = "Android", string dataDir = null)
         {
+            // The game's statics start as a new process has them.
+            GameManager.StartLevelPuzzleIndex = GameManager.FinalLevelPuzzleIndex = -1;
+            OverworldManager.InteractionEnabled = true;
+            LetterTile.CanGrab = false;
             return new Runner(platform, dataDir ?? NewDataDir(), new StringWriter());
         }
 
