@@ -9,15 +9,12 @@ using KHD;
 using Xunit;
 using EventType = evil.analytics.EventType;
 
+using static Tests.TestGame;
+
 namespace Tests
 {
     public class AnalyticsPushTests
     {
-        static T Saved<T>(PlayerSaveProperty property)
-        {
-            return PlayerSaveManager.Instance.GetSaveProperty<T>(property);
-        }
-
         static Dictionary<string, object> Parameters(int count)
         {
             return Enumerable.Range(0, count).ToDictionary(i => i == 0 ? "puzzle_id" : "p" + i, i => (object)i);
@@ -26,10 +23,10 @@ namespace Tests
         [Fact]
         public void AWinIsReportedAndAYesToThePushAskRegistersWithThreeHintsOnIOS()
         {
-            var game = Rounds.StartAt(Pools.PushAskAfter, "IPhonePlayer");
+            var game = TestGame.StartAt(Pools.PushAskAfter, "IPhonePlayer");
             Assert.Contains("[Flurry] LogEventWithParameters FIRST_LAUNCH", game.Log());
             Assert.Contains("[Mixpanel] Track LOAD {hints_remaining=10}", game.Log());
-            Rounds.Win(game);
+            game.Win();
             Assert.Contains("[UnityAnalytics] CustomEvent PUZZLE_COMPLETE {puzzle_id=" + Pools.PushAskAfter, game.Log());
 
             game.Execute("tap RightButton");

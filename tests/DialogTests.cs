@@ -12,42 +12,6 @@ using Cond = evil.words.ui.DialogConditionInfo.Condition;
 
 namespace Tests
 {
-    // Starts a game at a puzzle and wins rounds by tapping the answers' tiles.
-    static class Rounds
-    {
-        public static Runner StartAt(string puzzleId, string platform = "Android", string dataDir = null)
-        {
-            var game = TestGame.Start(platform, dataDir);
-            LevelDataManager.Instance.StartCoroutine(LevelDataManager.Instance.Refresh());
-            game.Settle();
-            PlayerSaveManager.Instance.DoSaveData(PlayerSaveProperty.current_level, LevelDataManager.Instance.GetPuzzleIndex(puzzleId));
-            game.Execute("tap Play");
-            return game;
-        }
-
-        public static string Win(Runner game)
-        {
-            WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
-            var tiles = puzzle.TileData.Select(t => t.text).ToList();
-            foreach (var tile in Spell(puzzle.Answers[0].text + puzzle.Answers[1].text, tiles))
-                game.Execute("tap " + tile);
-            return game.LastScreen;
-        }
-
-        static List<string> Spell(string word, List<string> tiles)
-        {
-            if (word.Length == 0) return new List<string>();
-            foreach (string tile in tiles.Distinct().Where(word.StartsWith))
-            {
-                var rest = new List<string>(tiles);
-                rest.Remove(tile);
-                var tail = Spell(word.Substring(tile.Length), rest);
-                if (tail != null) { tail.Insert(0, tile); return tail; }
-            }
-            return null;
-        }
-    }
-
     public class DialogTests
     {
         static bool Check(Cond condition, string value, string value2 = "")
@@ -70,13 +34,13 @@ namespace Tests
             Assert.False(PlayerSaveManager.Instance.GetSaveProperty<bool>(PlayerSaveProperty.enable_sound));
             Assert.DoesNotContain("[SoundToggle]", game.Execute("back"));
 
-            game = Rounds.StartAt(Pools.PushAskAfter);
-            Assert.Contains(LocaleManager.GetLocalizedString(LocaleKeys.PUSH_ASK), Rounds.Win(game));
+            game = TestGame.StartAt(Pools.PushAskAfter);
+            Assert.Contains(LocaleManager.GetLocalizedString(LocaleKeys.PUSH_ASK), game.Win());
             game.Execute("tap LeftButton");
             Assert.Contains("AUTO_DIALOG {title=PUSH_ASK, body=__NONE, accept=False}", game.Log());
 
-            game = Rounds.StartAt(Pools.NameAskAfter);
-            Assert.Contains(LocaleManager.GetLocalizedString(LocaleKeys.USER_FEEDBACK_ASK_NAME), Rounds.Win(game));
+            game = TestGame.StartAt(Pools.NameAskAfter);
+            Assert.Contains(LocaleManager.GetLocalizedString(LocaleKeys.USER_FEEDBACK_ASK_NAME), game.Win());
             game.Execute("type NameInput Sam");
             Assert.DoesNotContain("[YesButton]", game.Execute("tap YesButton"));
             Assert.Equal("Sam", PlayerSaveManager.Instance.GetSaveProperty<string>(PlayerSaveProperty.player_name));
@@ -85,7 +49,7 @@ namespace Tests
         [Fact]
         public void RoundConditionsMatchTheCurrentPuzzleAndPushOnesOnlyWhilePushIsOff()
         {
-            Rounds.StartAt("first-set-3");
+            TestGame.StartAt("first-set-3");
             Assert.True(Check(Cond.ROUND_COMPLETE, "first-set-3"));
             Assert.False(Check(Cond.ROUND_COMPLETE, "first-set-2"));
             Assert.True(Check(Cond.PASSED_PUZZLE, "first-set-2"));
@@ -99,7 +63,7 @@ namespace Tests
         [Fact]
         public void HintConditionsCompareStrictlyAndUsedHintsCountOnlyWhilePushIsOff()
         {
-            var game = Rounds.StartAt("first-set-3");
+            var game = TestGame.StartAt("first-set-3");
             int hints = HintManager.Instance.GetAvailableHints();
             Assert.True(Check(Cond.HINTS_LESS_THAN, (hints + 1).ToString()));
             Assert.False(Check(Cond.HINTS_LESS_THAN, hints.ToString()));
@@ -132,7 +96,7 @@ namespace Tests
         [InlineData(DialogConditionInfo.RepeatTypes.ALWAYS, true)]
         public void OnceDialogsShowOnceAndAlwaysDialogsEveryTime(DialogConditionInfo.RepeatTypes repeat, bool again)
         {
-            var game = Rounds.StartAt("first-set-3");
+            var game = TestGame.StartAt("first-set-3");
             DialogManager.Instance.AutoDialogs = new[] { new DialogConditionInfo {
                 Id = 7, EventType = DialogConditionInfo.Event.NUM_HINTS_CHANGED, ConditionType = Cond.HINTS_MORE_THAN,
                 TargetValue = "0", Mode = SystemAlertScreen.Mode.SINGLE, DialogCopyKey = LocaleKeys.USER_FEEDBACK_HINTS_FOR_REVIEW, RepeatType = repeat,
@@ -150,7 +114,7 @@ namespace Tests
         [Fact]
         public void BackClosesTheNewestDialogFirstThenLeavesTheRound()
         {
-            var game = Rounds.StartAt("first-set-3");
+            var game = TestGame.StartAt("first-set-3");
             game.Execute("tap MenuButton");
             game.Execute("tap MenuHintMintButton");
             string screen = game.Execute("back");

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using evil.words;
+using evil.words.models;
 using evil.words.ui;
 using SVGImporter;
 using UnityEngine;
@@ -26,9 +27,10 @@ namespace Tests
         [Fact]
         public void AWinShowsTheConfettiUntilItEndsAndTheMapsDecorationsMove()
         {
-            var game = WorldMapTests.PlayFrom(9);
+            var game = TestGame.StartAt(9);
             var confetti = EffectsManager.Instance.VictoryConfettiTop.gameObject;
-            var order = WorldMapTests.TapOrder(LevelDataManager.Instance.Puzzles[9]);
+            WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
+            var order = TestGame.TilesOf(puzzle, puzzle.Answers[0].text, puzzle.Answers[1].text);
             foreach (var tile in order.Take(order.Count - 1)) game.Execute("tap " + tile);
             Assert.False(confetti.activeSelf);
             game.Tap(game.Find(order.Last()));

@@ -1,7 +1,7 @@
 using evil.words;
 using evil.words.models;
 using Xunit;
-using static Tests.TimedTests;
+using static Tests.TestGame;
 
 namespace Tests
 {
@@ -15,7 +15,8 @@ namespace Tests
         [Fact]
         public void UsingAHintRevealsTheNextLetterAndTakesOne()
         {
-            var game = StartAt(Plain, out var puzzle);
+            var game = StartAt(Plain);
+            WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
             int hints = Hints();
 
             string screen = game.Execute("tap HintButton");
@@ -26,14 +27,14 @@ namespace Tests
             Assert.Equal(1, PlayerSaveManager.Instance.GetSaveProperty<int>(PlayerSaveProperty.hints_used_total));
             Assert.Contains("HINT_USE", game.Log());
 
-            Solve(game, puzzle);
+            game.Win();
             Assert.Contains("hints_used=1,", game.Log());
         }
 
         [Fact]
         public void TheFirstFreeHintIsOfferedOnceAtZero()
         {
-            var game = StartAt(Plain, out _);
+            var game = StartAt(Plain);
             HintManager.Instance.SubtractHints(Hints() - 1);
 
             Assert.Contains(L(LocaleKeys.FIRST_FREE_HINT_MESSAGE), game.Execute("tap HintButton"));

@@ -10,46 +10,16 @@ namespace Tests
 {
     public class RoundTests
     {
-        // The puzzle's tiles that spell the word, in order (each tile used once).
-        static List<string> TilesFor(string word, List<string> tiles)
-        {
-            if (word.Length == 0) return new List<string>();
-            foreach (string tile in tiles.Distinct())
-            {
-                if (!word.StartsWith(tile)) continue;
-                var rest = new List<string>(tiles);
-                rest.Remove(tile);
-                var tail = TilesFor(word.Substring(tile.Length), rest);
-                if (tail != null) { tail.Insert(0, tile); return tail; }
-            }
-            return null;
-        }
-
         static void PlayWords(Runner game, WordPuzzle puzzle, params string[] words)
         {
-            var tiles = puzzle.TileData.Select(t => t.text).ToList();
-            foreach (string word in words)
-            {
-                foreach (string tile in TilesFor(word, tiles))
-                {
-                    tiles.Remove(tile);
-                    game.Execute("tap " + tile);
-                }
-            }
-        }
-
-        static Runner StartAt(int puzzleIndex)
-        {
-            var game = TestGame.Start();
-            PlayerSaveManager.Instance.DoSaveData(PlayerSaveProperty.current_level, puzzleIndex);
-            game.Execute("tap Play");
-            return game;
+            foreach (string tile in TestGame.TilesOf(puzzle, words))
+                game.Execute("tap " + tile);
         }
 
         [Fact]
         public void TappingBothAnswersWinsAndARestartResumesAtTheNextPuzzle()
         {
-            var game = StartAt(0);
+            var game = TestGame.StartAt(0);
             WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
 
             PlayWords(game, puzzle, puzzle.Answers[0].text, puzzle.Answers[1].text);
@@ -68,7 +38,7 @@ namespace Tests
         [Fact]
         public void TheAnswersWinInEitherZone()
         {
-            var game = StartAt(2);
+            var game = TestGame.StartAt(2);
             WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
 
             PlayWords(game, puzzle, puzzle.Answers[1].text, puzzle.Answers[0].text);
@@ -80,7 +50,7 @@ namespace Tests
         [Fact]
         public void ATileTooLongForTheZoneBonksAndGoesBack()
         {
-            var game = StartAt(2);
+            var game = TestGame.StartAt(2);
             WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
             string tile = puzzle.TileData.Select(t => t.text).First(t => t.Length > 1);
             DropZone zone = GameManager.Instance.FirstWordDropZone;
@@ -97,7 +67,7 @@ namespace Tests
         [Fact]
         public void ADraggedTileIsPlacedAndATapSendsItBack()
         {
-            var game = StartAt(2);
+            var game = TestGame.StartAt(2);
             string tile = GameManager.Instance.CurrentPuzzle.TileData[0].text;
             DropZone zone = GameManager.Instance.SecondWordDropZone;
 

@@ -8,15 +8,12 @@ using evil.words.models;
 using UnityEngine;
 using Xunit;
 
+using static Tests.TestGame;
+
 namespace Tests
 {
     public class SaveSoundTests
     {
-        static T Saved<T>(PlayerSaveProperty property)
-        {
-            return PlayerSaveManager.Instance.GetSaveProperty<T>(property);
-        }
-
         [Fact]
         public void TapsPlayTheirSoundsTextsComeFromTheLanguageFileAndASecondStartGoesOn()
         {

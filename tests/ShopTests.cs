@@ -6,7 +6,7 @@ using evil.words.purchasing;
 using evil.words.ui;
 using UnityEngine.Purchasing;
 using Xunit;
-using static Tests.TimedTests;
+using static Tests.TestGame;
 
 namespace Tests
 {

@@ -17,37 +17,6 @@ namespace Tests
         static LevelNode Node(int i) => LevelNodeManager.levelNodes[i];
         static NodeUser Player => LevelNodePlayer.Instance.NodeUserObject;
 
-        // The tiles of both answers in order (tiles may hold several letters).
-        internal static List<string> TapOrder(WordPuzzle p)
-        {
-            var left = p.TileData.Select(t => t.text).ToList();
-            var order = new List<string>();
-            foreach (var answer in p.Answers) Spell(answer.text, left, order);
-            return order;
-        }
-
-        static bool Spell(string rest, List<string> left, List<string> order)
-        {
-            if (rest.Length == 0) return true;
-            foreach (var t in left.Distinct().Where(rest.StartsWith).ToList())
-            {
-                left.Remove(t); order.Add(t);
-                if (Spell(rest.Substring(t.Length), left, order)) return true;
-                left.Add(t); order.RemoveAt(order.Count - 1);
-            }
-            return false;
-        }
-
-        // A new start at puzzle `level` (the pack bounds are statics, unset in a new process).
-        internal static Runner PlayFrom(int level)
-        {
-            var game = TestGame.Start();
-            GameManager.StartLevelPuzzleIndex = GameManager.FinalLevelPuzzleIndex = -1;
-            Save.DoSaveData(PlayerSaveProperty.current_level, level);
-            game.Execute("tap Play");
-            return game;
-        }
-
         // Opens the first world's map as a player whose current puzzle is `level` (the one before it just won).
         static Runner OpenMap(int level, int puzzles = 50)
         {
@@ -72,8 +41,8 @@ namespace Tests
         [Fact]
         public void WinningAPacksLastPuzzleOpensTheMapWalksOnAndPlaysTheNextPuzzle()
         {
-            var game = PlayFrom(9);
-            foreach (var tile in TapOrder(Data.Puzzles[9])) game.Execute("tap " + tile);
+            var game = TestGame.StartAt(9);
+            game.Win();
 
             Assert.StartsWith("== Graveyard-World ==", game.Execute("tap NextButton"));
             game.Execute("wait 3");
