@@ -43,7 +43,7 @@ namespace UnityEngine
         public static bool isEditor => platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor;
         public static bool isPlaying => true;
         public static string version => "1.0";
-        public static string productName => "Evil Words";
+        public static string productName => "Words";
         public static int targetFrameRate { get; set; } = -1;
         public static readonly List<string> OpenedUrls = new List<string>();
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("[Application] OpenURL " + url); }
