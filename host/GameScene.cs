@@ -148,7 +148,7 @@ namespace Host
             return anim;
         }
 
-        static Transform Effects(Transform canvas)
+        internal static Transform Effects(Transform canvas)
         {
             var fx = Ui("Effects", canvas, 0, 0, 1080, 1920).AddComponent<EffectsManager>();
             var t = fx.transform;

@@ -23,6 +23,7 @@ namespace Host
             lobby.LevelNumberTextbox = Build.Label("LevelNumber", canvas, "", 0, 200);
             Build.Button("Play", canvas, "Play", (System.Action)lobby.OnPlayButtonPressed).transform.localPosition = new Vector3(0, -200, 0);
             Pools.CreateDialogManager(canvas);
+            GameScene.Effects(canvas);
         }
     }
 }

@@ -126,6 +126,7 @@ namespace Host
             entry.Price = Text("Price", row.transform, "", 280, 0, 200, 100);
             entry.Spinner = Ui("Spinner", row.transform, 280, 0, 80, 80);
             entry.Spinner.AddComponent<SVGImage>();
+            Text("SpinnerText", entry.Spinner.transform, "...", 0, 0, 80, 80);
             entry.Spinner.SetActive(false);
             return pool;
         }

@@ -109,6 +109,7 @@ namespace Host
             map.SetActive(true);
             ui.SetActive(true);
             Pools.CreateDialogManager(ui.transform);
+            GameScene.Effects(ui.transform);
         }
 
         static LevelNode LevelNodeObject(string name, Transform parent, float x, float y)

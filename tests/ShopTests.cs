@@ -39,7 +39,7 @@ namespace Tests
 
             game.Tap(row);
             Assert.True(row.GetComponent<HintMintEntry>().Spinner.activeSelf);
-            string screen = game.Execute("wait 1");
+            string screen = game.Execute("wait 2");
 
             Assert.Contains(LocaleManager.GetLocalizedString(LocaleKeys.PURCHASE_FAILED), screen);
             Assert.False(row.GetComponent<HintMintEntry>().Spinner.activeSelf);
@@ -57,7 +57,9 @@ namespace Tests
             int hints = Hints();
 
             StandInStore.ApproveNextPurchase();
-            string screen = game.Execute("tap " + pack.id);
+            game.Tap(game.Find(pack.id));
+            game.Advance(2.5);
+            string screen = game.ScreenText();
 
             Assert.Equal(hints + pack.numHints, Hints());
             Assert.Contains("CenterText \"" + pack.numHints + "\"", screen);

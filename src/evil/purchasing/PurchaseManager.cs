@@ -32,7 +32,7 @@ namespace evil.purchasing
         /// </summary>
         protected Product[] _products;
 
-        private const float StoreAnswerSeconds = 0.5f;
+        private const float StoreAnswerSeconds = 2f;
 
         protected virtual void Awake()
         {
