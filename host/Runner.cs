@@ -46,7 +46,7 @@ namespace Host
         }
 
         public static string DefaultDataDir() =>
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "words-host");
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "words-host");
 
         public static RuntimePlatform ParsePlatform(string name)
         {
@@ -383,7 +383,7 @@ namespace Host
         static bool IsTappable(GameObject go)
         {
             foreach (var c in go.GetComponents<Component>())
-                if (c is Button || c is Toggle || c is IPointerDownHandler || c is IPointerUpHandler ||
+                if (c is Button || c is Toggle || c is InputField || c is TMP_InputField || c is IPointerDownHandler || c is IPointerUpHandler ||
                     c is IPointerClickHandler || c is IPointerEnterHandler || c is IPointerExitHandler)
                     return true;
             return false;

@@ -48,6 +48,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AReplayedPuzzleNeedsBothWordsAgain()
+        {
+            var game = TestGame.StartAt(2);
+            WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
+            game.Win();
+            GameManager.Instance.OnLevelSelected(2);
+            game.Settle();
+
+            PlayWords(game, puzzle, puzzle.Answers[0].text);
+
+            Assert.Equal("", GameManager.Instance.SecondWordDropZone.CurrentPhrase);
+            Assert.DoesNotContain("[NextButton]", game.LastScreen);
+        }
+
+        [Fact]
         public void ATileTooLongForTheZoneBonksAndGoesBack()
         {
             var game = TestGame.StartAt(2);

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using evil;
 using evil.words;
 using evil.words.models;
 using Host;
@@ -17,7 +19,12 @@ namespace Tests
     {
         public static Runner Start(string platform = "Android", string dataDir = null)
         {
-            // The game's statics start as a new process has them.
+            // The game's statics start as a new process has them: no handler of an earlier run, no
+            // fade in progress, no cached pack bounds.
+            foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly) field.SetValue(null, null);
+            typeof(TransitionManager).GetField("_isInTransition", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             GameManager.StartLevelPuzzleIndex = GameManager.FinalLevelPuzzleIndex = -1;
             OverworldManager.InteractionEnabled = true;
             LetterTile.CanGrab = false;

@@ -49,12 +49,6 @@ namespace evil.words
             }
         }
 
-        void OnDestroy()
-        {
-            if (_instance == this)
-                SystemAlertScreen.OnSystemAlertClosed -= OnSystemAlertClosed;
-        }
-
         IEnumerator Start()
         {
 

@@ -179,6 +179,7 @@ namespace evil.words{
 				}
 			}
 			NumTiles=0;
+			isDirty=true;
 		}
 		/// <summary>
 		/// True when the tile's cells still fit; with MaxTiles 6 and 4 held, a 2-letter tile fits

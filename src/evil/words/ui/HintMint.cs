@@ -47,12 +47,8 @@ public class HintMint : Dialog
 
     private void OnDestroy()
     {
-        // Drops the handlers if the dialog is destroyed before the tweet result arrives or
-        // without being despawned.
+        // Drops the handler if the dialog is destroyed before the tweet result arrives.
         HintManager.OnTweetedForHints -= OnTweetedForHints;
-        WordPurchaseManager.OnProductsLoaded -= OnProductsLoaded;
-        PurchaseManager.OnPurchaseResult -= OnPurchaseResult;
-        PurchaseManager.OnProductDetailsReceived -= OnProductDetailsReceived;
     }
 
     private void OnSpawned()
