@@ -50,6 +50,17 @@ namespace Host
             return go;
         }
 
+        // The scene's main camera: orthographic, 960 units up from the centre, so 1 unit is 1 pixel.
+        public static Camera Camera(string name = "Main Camera")
+        {
+            var go = new GameObject(name);
+            go.tag = "MainCamera";
+            var cam = go.AddComponent<Camera>();
+            cam.orthographic = true;
+            cam.orthographicSize = 960;
+            return cam;
+        }
+
         public static GameObject Canvas(string name, Transform parent = null)
         {
             var go = Ui(name, parent, 0, 0, 1080, 1920);

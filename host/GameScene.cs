@@ -16,12 +16,8 @@ namespace Host
     {
         public static void Build()
         {
-            var cam = new GameObject("Main Camera");
-            cam.tag = "MainCamera";
-            var camera = cam.AddComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 960;
-            cam.AddComponent<Skybox>().material = StandInMaterial();
+            var cam = Host.Build.Camera().gameObject;
+            cam.AddComponent<Skybox>().material = new Material();
             var fader = cam.AddComponent<GradientSkyboxFader>();
             fader.TopColor = new Color32(117, 86, 230, 255);
             fader.BottomColor = new Color32(69, 136, 237, 255);
@@ -33,11 +29,11 @@ namespace Host
             canvasGo.SetActive(false);
             var canvas = canvasGo.transform;
             var gmGo = Host.Build.Obj("GameManager", canvas);
-            var screen = Ui("GameScreen", canvas, 0, 0, 1080, 1920).transform;
+            var screen = Host.Build.Ui("GameScreen", canvas, 0, 0, 1080, 1920).transform;
 
-            var header = Ui("Header", screen, 0, 880, 1080, 140).transform;
-            var counter = Ui("LevelCounter", header, -440, 0, 120, 120).AddComponent<LevelCounter>();
-            counter.LevelCircle = Ui("LevelCircle", counter.transform, 0, 0, 120, 120).AddComponent<UICircle>();
+            var header = Host.Build.Ui("Header", screen, 0, 880, 1080, 140).transform;
+            var counter = Host.Build.Ui("LevelCounter", header, -440, 0, 120, 120).AddComponent<LevelCounter>();
+            counter.LevelCircle = Host.Build.Ui("LevelCircle", counter.transform, 0, 0, 120, 120).AddComponent<UICircle>();
             counter.LevelText = Text("LevelText", counter.transform, "", 0, 0, 120, 120);
             var mintButton = Btn("HintMintButton", header, "", 150, 0);
             var mint = mintButton.gameObject.AddComponent<HintMintButton>();
@@ -50,7 +46,7 @@ namespace Host
             var first = Zone("FirstWordDropZone", screen, 380, LocaleKeys.FIRST_WORD_HERE);
             var second = Zone("SecondWordDropZone", screen, 200, LocaleKeys.SECOND_WORD_HERE);
 
-            var grid = Ui("LetterGrid", screen, 0, -300, 1000, 500).AddComponent<LetterGrid>();
+            var grid = Host.Build.Ui("LetterGrid", screen, 0, -300, 1000, 500).AddComponent<LetterGrid>();
             RowLayout.Add(grid.gameObject, 20, false, 1000);
             var switchButton = Btn("SwitchButton", grid.transform, null, 0, 360);
             var switcher = switchButton.gameObject.AddComponent<SwitchButton>();
@@ -58,11 +54,11 @@ namespace Host
             switcher.ArrowImage = Svg("Arrow", switchButton.transform, 0, 0, 60, 60);
             grid.SwitchButton = switchButton.transform;
 
-            var hint = Ui("HintBlocks", screen, 0, 560, 1000, 100).AddComponent<Hint>();
+            var hint = Host.Build.Ui("HintBlocks", screen, 0, 560, 1000, 100).AddComponent<Hint>();
             hint.BlockContainer = hint.transform;
             RowLayout.Add(hint.gameObject, 6, false);
             // The label sits on the button itself: HintButton relabels it while the button may be hidden (inactive).
-            var hintGo = Ui("HintButton", screen, -270, -820, 300, 100);
+            var hintGo = Host.Build.Ui("HintButton", screen, -270, -820, 300, 100);
             hintGo.AddComponent<TextMeshProUGUI>();
             hintGo.AddComponent<Button>().onClick.AddPersistentListener((Action)hint.OnHintButtonClick);
             hintGo.AddComponent<CanvasGroup>();
@@ -72,7 +68,7 @@ namespace Host
             skelly.gameObject.AddComponent<CanvasGroup>();
             var skellyButton = skelly.gameObject.AddComponent<SkellyButton>();
             skellyButton.BackgroundImage = Svg("Background", skelly.transform, 0, 0, 300, 100);
-            var head = Ui("Skelly", skelly.transform, 0, 20, 120, 120);
+            var head = Host.Build.Ui("Skelly", skelly.transform, 0, 20, 120, 120);
             head.AddComponent<SVGImage>();
             var laugh = head.AddComponent<SkellyLaugh>();
             laugh.bobblingY = 12;
@@ -81,15 +77,15 @@ namespace Host
             skelly.onClick.AddPersistentListener((Action)laugh.StopLaugh);
             skelly.onClick.AddPersistentListener((Action)laugh.Laugh);
 
-            var timedGo = Ui("TimedPuzzleScreen", screen, 0, 880, 1080, 140);
+            var timedGo = Host.Build.Ui("TimedPuzzleScreen", screen, 0, 880, 1080, 140);
             var timed = timedGo.AddComponent<TimedPuzzleScreen>();
             timed.RenderGroup = timedGo.GetComponent<CanvasGroup>();
             timed.RenderGroup.alpha = 0;
-            var background = Ui("TimedBackground", timedGo.transform, 0, 0, 1080, 140);
+            var background = Host.Build.Ui("TimedBackground", timedGo.transform, 0, 0, 1080, 140);
             timed.BackgroundTransform = (RectTransform)background.transform;
             timed.BackgroundImage = background.AddComponent<Image>();
-            timed.ContentContainer = (RectTransform)Ui("TimedContent", timedGo.transform, 0, 0, 1080, 140).transform;
-            timed.ForegroundTransform = (RectTransform)Ui("TimedForeground", timedGo.transform, 0, 0, 1080, 140).transform;
+            timed.ContentContainer = (RectTransform)Host.Build.Ui("TimedContent", timedGo.transform, 0, 0, 1080, 140).transform;
+            timed.ForegroundTransform = (RectTransform)Host.Build.Ui("TimedForeground", timedGo.transform, 0, 0, 1080, 140).transform;
             timed.ForegroundTransform.gameObject.AddComponent<Image>();
             var clock = Host.Build.Obj("TimedLevelManager", canvas).AddComponent<TimedLevelManager>();
             clock.TimedScreen = timed;
@@ -98,7 +94,7 @@ namespace Host
             foreach (var part in new Transform[] { timed.BackgroundTransform, timed.ContentContainer, timed.ForegroundTransform })
                 part.gameObject.SetActive(false);
 
-            var ftueLayer = Ui("TutorialLayer", canvas, 0, 0, 1080, 1920).transform;
+            var ftueLayer = Host.Build.Ui("TutorialLayer", canvas, 0, 0, 1080, 1920).transform;
             var ftue = Host.Build.Obj("FTUEManager", canvas).AddComponent<FTUEManager>();
             ftue.ParentCanvas = ftueLayer;
             ftue.SkellyHandAsset = tiles.prefabs["Skelly-Hand"];
@@ -126,12 +122,12 @@ namespace Host
 
         static DropZone Zone(string name, Transform parent, float y, LocaleKeys instruction)
         {
-            var go = Ui(name, parent, 0, y, 900, 150);
+            var go = Host.Build.Ui(name, parent, 0, y, 900, 150);
             var zone = go.AddComponent<DropZone>();
             zone.SVGCanvas = go.AddComponent<SVGImage>();
             go.AddComponent<BoxCollider2D>().size = new Vector2(900, 150);
             zone.InstructionTextKey = instruction;
-            var placeholder = Ui("Placeholder", go.transform, 0, 0, 100, 100);
+            var placeholder = Host.Build.Ui("Placeholder", go.transform, 0, 0, 100, 100);
             zone.PlaceHolderTile = placeholder.AddComponent<PlaceholderTile>();
             zone.PlaceHolderTile.PlaceholderType = PlaceholderType.DROPZONE;
             placeholder.SetActive(false);
@@ -143,21 +139,21 @@ namespace Host
 
         static SkeletonAnimation Skeleton(string name, Transform parent, float x, float y, float seconds)
         {
-            var anim = Ui(name, parent, x, y, 400, 400).AddComponent<SkeletonAnimation>();
+            var anim = Host.Build.Ui(name, parent, x, y, 400, 400).AddComponent<SkeletonAnimation>();
             anim.skeletonData.Animations.Add(new Spine.Animation(name, seconds));
             return anim;
         }
 
         internal static Transform Effects(Transform canvas)
         {
-            var fx = Ui("Effects", canvas, 0, 0, 1080, 1920).AddComponent<EffectsManager>();
+            var fx = Host.Build.Ui("Effects", canvas, 0, 0, 1080, 1920).AddComponent<EffectsManager>();
             var t = fx.transform;
             fx.VictoryConfettiLeft = Skeleton("ConfettiLeft", t, -400, 500, 2);
             fx.VictoryConfettiRight = Skeleton("ConfettiRight", t, 400, 500, 2);
             fx.VictoryConfettiTop = Skeleton("ConfettiTop", t, 0, 800, 2);
             fx.HintsPurchaseRay = Skeleton("HintsPurchaseRay", t, 0, 0, 1);
             fx.HintsPurchaseText = Text("HintsPurchaseText", t, L(LocaleKeys.HINTS_PURCHASE), 0, 0, 800, 120);
-            var sparkle = Ui("Sparkle", t, 0, 0, 100, 100);
+            var sparkle = Host.Build.Ui("Sparkle", t, 0, 0, 100, 100);
             fx.SparklingEffect = sparkle.AddComponent<ParticleSystem>();
             sparkle.AddComponent<AutoDisableParticle>().WatchedSystem = fx.SparklingEffect;
             sparkle.SetActive(false);

@@ -6,18 +6,9 @@ namespace Host
 {
     public static class Lobby
     {
-        public static Camera Camera(string name = "Main Camera")
-        {
-            var cam = Build.Obj(name, null, 0, 0).AddComponent<UnityEngine.Camera>();
-            cam.transform.position = new Vector3(0, 0, -10);
-            cam.orthographic = true;
-            cam.orthographicSize = 960;
-            return cam;
-        }
-
         public static void BuildScene()
         {
-            Camera();
+            Build.Camera();
             var canvas = Build.Canvas("Canvas").transform;
             var lobby = Build.Obj("LobbyManager", canvas).AddComponent<LobbyManager>();
             lobby.LevelNumberTextbox = Build.Label("LevelNumber", canvas, "", 0, 200);

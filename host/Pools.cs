@@ -20,11 +20,6 @@ namespace Host
 
         internal static string L(LocaleKeys key) { return LocaleManager.GetLocalizedString(key); }
 
-        internal static GameObject Ui(string name, Transform parent, float x, float y, float w, float h)
-        {
-            return Build.Ui(name, parent, x, y, w, h);
-        }
-
         internal static TextMeshProUGUI Text(string name, Transform parent, string text, float x = 0, float y = 0, float w = 400, float h = 80)
         {
             var t = Build.Label(name, parent, text, x, y);
@@ -34,7 +29,7 @@ namespace Host
 
         internal static SVGImage Svg(string name, Transform parent, float x = 0, float y = 0, float w = 100, float h = 100)
         {
-            return Ui(name, parent, x, y, w, h).AddComponent<SVGImage>();
+            return Build.Ui(name, parent, x, y, w, h).AddComponent<SVGImage>();
         }
 
         internal static Button Btn(string name, Transform parent, string label, float x, float y, Delegate onClick = null, params object[] args)
@@ -48,7 +43,7 @@ namespace Host
 
         internal static Toggle Tog(string name, Transform parent, string label, float x, float y, Delegate onChange)
         {
-            var go = Ui(name, parent, x, y, 500, 80);
+            var go = Build.Ui(name, parent, x, y, 500, 80);
             go.AddComponent<Image>();
             var t = go.AddComponent<Toggle>();
             if (label != null) Text("Label", go.transform, label, 0, 0, 480, 80);
@@ -80,7 +75,7 @@ namespace Host
             RowLayout.Add(placeholder);
 
             var container = Prefab(pool, "Letter-Tile-Container");
-            var tileGo = Ui("Letter-Tile", container.transform, 0, 0, 100, 100);
+            var tileGo = Build.Ui("Letter-Tile", container.transform, 0, 0, 100, 100);
             var tile = tileGo.AddComponent<LetterTile>();
             tile.TileImage = tileGo.AddComponent<Image>();
             tile.CanvasGroup = tileGo.AddComponent<CanvasGroup>();
@@ -124,7 +119,7 @@ namespace Host
             var entry = row.AddComponent<HintMintEntry>();
             entry.Title = Text("Title", row.transform, "", -150, 0, 450, 100);
             entry.Price = Text("Price", row.transform, "", 280, 0, 200, 100);
-            entry.Spinner = Ui("Spinner", row.transform, 280, 0, 80, 80);
+            entry.Spinner = Build.Ui("Spinner", row.transform, 280, 0, 80, 80);
             entry.Spinner.AddComponent<SVGImage>();
             Text("SpinnerText", entry.Spinner.transform, "...", 0, 0, 80, 80);
             entry.Spinner.SetActive(false);
@@ -149,15 +144,15 @@ namespace Host
 
             var celebration = Prefab(pool, "Celebration-Overlay", 1080, 1920).AddComponent<CelebrationOverlay>();
             celebration.BackgroundImage = celebration.gameObject.AddComponent<Image>();
-            var gradient = Ui("Gradient", celebration.transform, 0, 0, 1080, 1920);
+            var gradient = Build.Ui("Gradient", celebration.transform, 0, 0, 1080, 1920);
             gradient.AddComponent<Image>();
             celebration.GradientAdjuster = gradient.AddComponent<evil.GradientOffsetAdjuster>();
             for (int i = 0; i < 4; i++)
-                celebration.Images.Add(Ui("Bar" + (i + 1), celebration.transform, 0, 300 - i * 200, 40, 160).AddComponent<Image>());
+                celebration.Images.Add(Build.Ui("Bar" + (i + 1), celebration.transform, 0, 300 - i * 200, 40, 160).AddComponent<Image>());
 
             var win = NewDialog<Dialog>(pool, "Victory-UI", DialogId.WIN_LEVEL, 800, 700);
             Text("WinText", win.transform, L(LocaleKeys.WIN_TEXT), 0, 150, 700, 120);
-            var rating = Ui("RatePuzzle", win.transform, 0, -20, 700, 120).AddComponent<FeedbackSelector>();
+            var rating = Build.Ui("RatePuzzle", win.transform, 0, -20, 700, 120).AddComponent<FeedbackSelector>();
             Text("RatePuzzleText", rating.transform, L(LocaleKeys.RATE_PUZZLE), 0, 80, 700, 80);
             rating.LikeButton = Btn("LikeButton", rating.transform, "+", -120, -20, (Action<bool>)rating.OnButtonClick, true);
             rating.DislikeButton = Btn("DislikeButton", rating.transform, "-", 120, -20, (Action<bool>)rating.OnButtonClick, false);
@@ -190,12 +185,12 @@ namespace Host
             var mintButton = Btn("MenuHintMintButton", menu.transform, "", 0, 150, (Action)menu.OpenHintMint);
             menu.HintMintCanvas = mintButton.gameObject.AddComponent<CanvasGroup>();
             menu.HintMintText = LabelOf(mintButton);
-            var sound = Ui("SoundRow", menu.transform, 0, 0, 560, 100);
+            var sound = Build.Ui("SoundRow", menu.transform, 0, 0, 560, 100);
             menu.SoundCanvas = sound.AddComponent<CanvasGroup>();
             menu.SoundText = Text("SoundText", sound.transform, "", -100, 0, 300, 100);
             menu.Toggle = Tog("SoundToggle", sound.transform, null, 180, 0, (Action)menu.ToggleSound);
             ((RectTransform)menu.Toggle.transform).sizeDelta = new Vector2(120, 100);
-            var icon = Ui("SoundIcon", menu.Toggle.transform, 0, 0, 80, 80);
+            var icon = Build.Ui("SoundIcon", menu.Toggle.transform, 0, 0, 80, 80);
             icon.AddComponent<SVGImage>();
             menu.SoundIcon = icon.AddComponent<CanvasGroup>();
             var feedback = Btn("FeedbackButton", menu.transform, "", 0, -150, (Action)menu.OnSendFeedback);
@@ -214,13 +209,13 @@ namespace Host
             dev.fpsToggle = Tog("FPSToggle", t, "FPS counter", -220, 480, (Action)dev.OnToggleFPS);
             dev.dontCompletePurchaseToggle = Tog("DontCompletePurchaseToggle", t, "Don't complete purchase", 250, 480, (Action)dev.OnToggleCompletePurchase);
             Text("DailyHintIntervalLabel", t, "Daily hint interval (hours)", -220, 340, 500, 80);
-            dev.dailyHintIntervalInput = Ui("DailyHintInterval", t, 250, 340, 300, 80).AddComponent<TMP_InputField>();
+            dev.dailyHintIntervalInput = Build.Ui("DailyHintInterval", t, 250, 340, 300, 80).AddComponent<TMP_InputField>();
             Btn("LevelSelectButton", t, "Level select", -250, 200, (Action)dev.OnShowLevelSelection);
             Btn("ForceCrashButton", t, "Force crash", 250, 200, (Action)dev.ForceCrash);
             Btn("DevCloseButton", t, "Close", 0, 60, (Action)dev.Hide);
-            var list = Ui("LevelList", t, 0, -400, 900, 800);
+            var list = Build.Ui("LevelList", t, 0, -400, 900, 800);
             dev.levelScrollRect = list.AddComponent<ScrollRect>();
-            dev.levelScrollRect.content = (RectTransform)Ui("Content", list.transform, 0, 0, 900, 800).transform;
+            dev.levelScrollRect.content = (RectTransform)Build.Ui("Content", list.transform, 0, 0, 900, 800).transform;
 
             var item = Build.Prefab("Level-Item");
             ((RectTransform)item.transform).sizeDelta = new Vector2(200, 80);
@@ -240,8 +235,8 @@ namespace Host
             var ask = NewDialog<AskScreen>(pool, "Ask-Screen", DialogId.TESTER_SURVEY, 800, 600);
             var t = ask.transform;
             ask.CanvasGroup = ask.GetComponent<CanvasGroup>();
-            ask.QuestionBox = Ui("Question", t, 0, 150, 700, 160).AddComponent<Text>();
-            ask.InputBox = Ui("NameInput", t, 0, -20, 600, 90).AddComponent<InputField>();
+            ask.QuestionBox = Build.Ui("Question", t, 0, 150, 700, 160).AddComponent<Text>();
+            ask.InputBox = Build.Ui("NameInput", t, 0, -20, 600, 90).AddComponent<InputField>();
             ask.CancelButton = Btn("NoButton", t, L(LocaleKeys.NO_BUTTON), -170, -200, (Action<bool>)ask.OnAnswerClick, false);
             ask.AcceptButton = Btn("YesButton", t, L(LocaleKeys.YES_BUTTON), 170, -200, (Action<bool>)ask.OnAnswerClick, true);
             ask.Asks.Add(new AskInfo { LevelId = NameAskAfter, QuestionTextKey = LocaleKeys.USER_FEEDBACK_ASK_NAME, AskType = AskType.USER_INPUT });
@@ -255,7 +250,7 @@ namespace Host
             alert.gameObject.AddComponent<VerticalLayoutGroup>();
             alert.HeaderImage = Svg("HeaderImage", t, 0, 280, 700, 200);
             alert.HeaderImage.gameObject.AddComponent<LayoutElement>();
-            var sprite = Ui("HeaderSprite", t, 0, 280, 700, 200);
+            var sprite = Build.Ui("HeaderSprite", t, 0, 280, 700, 200);
             alert.HeaderSprite = sprite.AddComponent<Image>();
             sprite.AddComponent<LayoutElement>();
             alert.TitleText = Text("Title", t, "", 0, 150, 700, 100);
@@ -299,7 +294,7 @@ namespace Host
         {
             var dialogs = CreateDialogs(null, game);
             CreateShop(null);
-            var dm = Ui("DialogManager", canvas, 0, 0, 1080, 1920).AddComponent<DialogManager>();
+            var dm = Build.Ui("DialogManager", canvas, 0, 0, 1080, 1920).AddComponent<DialogManager>();
             dm.AutoDialogs = AutoDialogs();
             var ask = dialogs.Spawn(dialogs.prefabs["Ask-Screen"]);
             dialogs.StartCoroutine(Park(dialogs, ask));
@@ -311,11 +306,6 @@ namespace Host
             yield return null;
             yield return null;
             pool.Despawn(instance, pool.transform);
-        }
-
-        internal static Material StandInMaterial()
-        {
-            return new Material();
         }
     }
 }

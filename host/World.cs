@@ -22,12 +22,9 @@ namespace Host
         {
             var world = LevelDataManager.Instance.WorldFromSceneName(sceneName);
 
-            var camGo = new GameObject("Main Camera");
+            var cam = Host.Build.Camera();
+            var camGo = cam.gameObject;
             camGo.SetActive(false);
-            camGo.tag = "MainCamera";
-            var cam = camGo.AddComponent<Camera>();
-            cam.orthographic = true;
-            cam.orthographicSize = 960;
             var touchCamera = camGo.AddComponent<MobileTouchCamera>();
             camGo.AddComponent<CameraFollow>().touchCamera = touchCamera;
 

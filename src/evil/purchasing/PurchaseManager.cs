@@ -132,7 +132,7 @@ namespace evil.purchasing
                 else
                 {
                     product.ApplyPurchase();
-                    if (EffectsManager.Instance != null) EffectsManager.Instance.PlayEffect(EffectId.HINTS_PURCHASE);
+                    EffectsManager.Instance.PlayEffect(EffectId.HINTS_PURCHASE);
                     SendPurchaseResult(productId, storeProduct.transactionID, PurchaseResult.Success);
                 }
             });
