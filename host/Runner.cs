@@ -315,7 +315,7 @@ namespace Host
 
         public string Print()
         {
-            var text = "== " + Engine.ActiveScene + " ==\n" + Listing(out _);
+            var text = ScreenText();
             LastScreen = text;
             Output.Write(text);
             Output.Flush();

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 namespace DG.Tweening
 {
@@ -16,36 +15,30 @@ namespace DG.Tweening
             return false;
         }
 
-        public static int Kill(object targetOrId, bool complete = false)
+        public static void Kill(object targetOrId, bool complete = false)
         {
-            int n = 0;
             for (int i = 0; i < tweens.Count; i++)
             {
                 var t = tweens[i];
-                if (!t.active || t.parent != null || !Matches(t, targetOrId)) continue;
-                t.Kill(complete);
-                n++;
+                if (t.active && t.parent == null && Matches(t, targetOrId)) t.Kill(complete);
             }
-            return n;
         }
 
         public static Sequence Sequence() { return Register(new DG.Tweening.Sequence()); }
 
-        public static TweenerCore<Color, Color, ColorOptions> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
+        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
         {
-            return Make<Color, Color, ColorOptions>(null, duration, endValue, () => getter(),
-                (s, e, t, r) => setter(Shortcuts.Lerp(s, e, t)), Shortcuts.Distance);
+            return Shortcuts.ColorTo(null, getter.Invoke, setter.Invoke, endValue, duration);
         }
 
-        public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return Make<float, float, FloatOptions>(null, duration, endValue, () => getter(),
-                (s, e, t, r) => setter(s + (e - s) * t), (s, e) => Math.Abs(e - s));
+            return Shortcuts.FloatTo(null, getter.Invoke, setter.Invoke, endValue, duration);
         }
 
         public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
         {
-            return Shortcuts.Alpha(null, () => getter(), c => setter(c), endValue, duration);
+            return Shortcuts.Alpha(null, getter.Invoke, setter.Invoke, endValue, duration);
         }
 
         internal static bool Matches(Tween t, object targetOrId)
@@ -53,10 +46,10 @@ namespace DG.Tweening
             return targetOrId != null && (ReferenceEquals(t.target, targetOrId) || Equals(t.id, targetOrId));
         }
 
-        internal static TweenerCore<T1, T2, TP> Make<T1, T2, TP>(object target, float duration, T2 end, Func<T2> read,
-            Action<T2, T2, float, float> write, Func<T2, T2, float> distance) where TP : struct
+        internal static Tweener Make<T>(object target, float duration, T end, Func<T> read,
+            Action<T, T, float, float> write, Func<T, T, float> distance)
         {
-            return Register(new TweenerCore<T1, T2, TP>
+            return Register(new TweenerCore<T>
             {
                 target = target, duration = duration, endValue = end, read = read, write = write, distance = distance
             });
@@ -97,24 +90,24 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
+        public static void DOKill(this Component target, bool complete = false) { DOTween.Kill(target, complete); }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return Shortcuts.V3(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, -1, false);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float endValue, float duration)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return Shortcuts.V3(target, () => target.localPosition, v => target.localPosition = v, Shortcuts.With(target.localPosition, 1, endValue), duration, 1, false);
+            return Shortcuts.AxisTo(target, () => target.localPosition, v => target.localPosition = v, 1, endValue, duration, false);
         }
 
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return Shortcuts.Rotate(target, () => target.localRotation, q => target.localRotation = q, endValue, duration, mode);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return Shortcuts.V3(target, () => target.position, v => target.position = v, endValue, duration, -1, snapping);
         }
@@ -124,28 +117,28 @@ namespace DG.Tweening
             return Shortcuts.Offset(target, () => target.localScale, v => target.localScale = v, duration, Shortcuts.Punch(punch, vibrato, elasticity));
         }
 
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
             return Shortcuts.Rotate(target, () => target.rotation, q => target.rotation = q, endValue, duration, mode);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return Shortcuts.V3(target, () => target.localScale, v => target.localScale = v, endValue, duration, -1, false);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration)
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleX(this Transform target, float endValue, float duration) { return Shortcuts.ScaleAxis(target, 0, endValue, duration); }
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleY(this Transform target, float endValue, float duration) { return Shortcuts.ScaleAxis(target, 1, endValue, duration); }
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleZ(this Transform target, float endValue, float duration) { return Shortcuts.ScaleAxis(target, 2, endValue, duration); }
+        public static Tweener DOScaleX(this Transform target, float endValue, float duration) { return Shortcuts.ScaleAxis(target, 0, endValue, duration); }
+        public static Tweener DOScaleY(this Transform target, float endValue, float duration) { return Shortcuts.ScaleAxis(target, 1, endValue, duration); }
+        public static Tweener DOScaleZ(this Transform target, float endValue, float duration) { return Shortcuts.ScaleAxis(target, 2, endValue, duration); }
 
         public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato)
         {
-            return Shortcuts.Offset(target, () => target.position, v => target.position = v, duration, Shortcuts.Shake(duration, strength, vibrato));
+            return Shortcuts.Shake(target, () => target.position, v => target.position = v, duration, strength, vibrato);
         }
 
         public static Tweener DOShakePosition(this Transform target, float duration, float strength, int vibrato, float randomness)
@@ -155,76 +148,81 @@ namespace DG.Tweening
 
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato)
         {
-            return Shortcuts.Offset(target, () => target.localRotation.eulerAngles, v => target.localRotation = Quaternion.Euler(v), duration, Shortcuts.Shake(duration, strength, vibrato));
+            return Shortcuts.Shake(target, () => target.localRotation.eulerAngles, v => target.localRotation = Quaternion.Euler(v), duration, strength, vibrato);
         }
 
         public static Tweener DOShakeScale(this Transform target, float duration, Vector3 strength, int vibrato)
         {
-            return Shortcuts.Offset(target, () => target.localScale, v => target.localScale = v, duration, Shortcuts.Shake(duration, strength, vibrato));
+            return Shortcuts.Shake(target, () => target.localScale, v => target.localScale = v, duration, strength, vibrato);
         }
     }
 
+    // The Vector2 shortcuts run as Vector3 tweens with z = 0.
     public static class ShortcutExtensions46
     {
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return Shortcuts.V2(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, false, false);
+            return Shortcuts.V3(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, -1, false);
         }
 
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return Shortcuts.V2(target, () => target.anchoredPosition, v => target.anchoredPosition = v, new Vector2(0f, endValue), duration, true, snapping);
+            return Shortcuts.AxisTo(target, () => target.anchoredPosition, v => target.anchoredPosition = v, 1, endValue, duration, snapping);
         }
 
-        public static TweenerCore<Color, Color, ColorOptions> DOColor(this Graphic target, Color endValue, float duration)
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
-            return DOTween.Make<Color, Color, ColorOptions>(target, duration, endValue, () => target.color,
-                (s, e, t, r) => target.color = Shortcuts.Lerp(s, e, t), Shortcuts.Distance);
+            return Shortcuts.ColorTo(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
-        public static TweenerCore<Color, Color, ColorOptions> DOFade(this Graphic target, float endValue, float duration)
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             return Shortcuts.Alpha(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
-        public static TweenerCore<float, float, FloatOptions> DOFade(this CanvasGroup target, float endValue, float duration)
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return DOTween.Make<float, float, FloatOptions>(target, duration, endValue, () => target.alpha,
-                (s, e, t, r) => target.alpha = s + (e - s) * t, (s, e) => Math.Abs(e - s));
+            return Shortcuts.FloatTo(target, () => target.alpha, a => target.alpha = a, endValue, duration);
         }
 
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOPivotY(this RectTransform target, float endValue, float duration)
+        public static Tweener DOPivotY(this RectTransform target, float endValue, float duration)
         {
-            return Shortcuts.V2(target, () => target.pivot, v => target.pivot = v, new Vector2(0f, endValue), duration, true, false);
+            return Shortcuts.AxisTo(target, () => target.pivot, v => target.pivot = v, 1, endValue, duration, false);
         }
 
         public static Tweener DOShakeAnchorPos(this RectTransform target, float duration, float strength, int vibrato, float randomness)
         {
-            Func<float, Vector3> path = Shortcuts.Shake(duration, new Vector3(strength, strength, 0f), vibrato);
-            return DOTween.Make<Vector2, Vector2, VectorOptions>(target, duration, Vector2.zero, () => target.anchoredPosition,
-                (s, e, t, r) => { Vector3 o = path(r); target.anchoredPosition = new Vector2(s.x + o.x, s.y + o.y); }, null);
+            return Shortcuts.Shake(target, () => target.anchoredPosition, v => target.anchoredPosition = v, duration, new Vector3(strength, strength, 0f), vibrato);
         }
     }
 
     internal static class Shortcuts
     {
         static float F(float a, float b, float t) { return a + (b - a) * t; }
-        internal static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return new Vector3(F(a.x, b.x, t), F(a.y, b.y, t), F(a.z, b.z, t)); }
-        internal static Color Lerp(Color a, Color b, float t) { return new Color(F(a.r, b.r, t), F(a.g, b.g, t), F(a.b, b.b, t), F(a.a, b.a, t)); }
-        static float Len(float x, float y, float z) { return (float)Math.Sqrt(x * x + y * y + z * z); }
-        static float Distance(Vector3 a, Vector3 b) { return Len(b.x - a.x, b.y - a.y, b.z - a.z); }
-        internal static float Distance(Color a, Color b) { return (float)Math.Sqrt((b.r - a.r) * (b.r - a.r) + (b.g - a.g) * (b.g - a.g) + (b.b - a.b) * (b.b - a.b) + (b.a - a.a) * (b.a - a.a)); }
+        static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return new Vector3(F(a.x, b.x, t), F(a.y, b.y, t), F(a.z, b.z, t)); }
+        static float Distance(Vector3 a, Vector3 b) { float x = b.x - a.x, y = b.y - a.y, z = b.z - a.z; return (float)Math.Sqrt(x * x + y * y + z * z); }
         static float Axis(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
-        internal static Vector3 With(Vector3 v, int axis, float value)
+        static Vector3 With(Vector3 v, int axis, float value)
         {
             return new Vector3(axis == 0 ? value : v.x, axis == 1 ? value : v.y, axis == 2 ? value : v.z);
         }
         static float Snap(float v, bool snap) { return snap ? (float)Math.Round(v) : v; }
 
-        // A Vector3 tween; with axis >= 0 only that component moves.
-        internal static TweenerCore<Vector3, Vector3, VectorOptions> V3(object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration, int axis, bool snap)
+        internal static Tweener FloatTo(object target, Func<float> get, Action<float> set, float end, float duration)
         {
-            return DOTween.Make<Vector3, Vector3, VectorOptions>(target, duration, end, get, (s, e, t, r) =>
+            return DOTween.Make(target, duration, end, get, (s, e, t, r) => set(F(s, e, t)), (s, e) => Math.Abs(e - s));
+        }
+
+        internal static Tweener ColorTo(object target, Func<Color> get, Action<Color> set, Color end, float duration)
+        {
+            return DOTween.Make(target, duration, end, get, (s, e, t, r) => set(new Color(F(s.r, e.r, t), F(s.g, e.g, t), F(s.b, e.b, t), F(s.a, e.a, t))),
+                (s, e) => (float)Math.Sqrt((e.r - s.r) * (e.r - s.r) + (e.g - s.g) * (e.g - s.g) + (e.b - s.b) * (e.b - s.b) + (e.a - s.a) * (e.a - s.a)));
+        }
+
+        // A Vector3 tween; with axis >= 0 only that component moves.
+        internal static Tweener V3(object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration, int axis, bool snap)
+        {
+            return DOTween.Make(target, duration, end, get, (s, e, t, r) =>
             {
                 Vector3 v = Lerp(s, e, t);
                 v = new Vector3(Snap(v.x, snap), Snap(v.y, snap), Snap(v.z, snap));
@@ -232,33 +230,29 @@ namespace DG.Tweening
             }, (s, e) => axis < 0 ? Distance(s, e) : Math.Abs(Axis(e, axis) - Axis(s, axis)));
         }
 
-        internal static TweenerCore<Vector3, Vector3, VectorOptions> ScaleAxis(Transform target, int axis, float end, float duration)
+        // Moves only the given component of a Vector3 value to end.
+        internal static Tweener AxisTo(object target, Func<Vector3> get, Action<Vector3> set, int axis, float end, float duration, bool snap)
         {
-            return V3(target, () => target.localScale, v => target.localScale = v, With(target.localScale, axis, end), duration, axis, false);
+            return V3(target, get, set, With(get(), axis, end), duration, axis, snap);
         }
 
-        // A Vector2 tween; with yOnly only y moves.
-        internal static TweenerCore<Vector2, Vector2, VectorOptions> V2(object target, Func<Vector2> get, Action<Vector2> set, Vector2 end, float duration, bool yOnly, bool snap)
+        internal static Tweener ScaleAxis(Transform target, int axis, float end, float duration)
         {
-            return DOTween.Make<Vector2, Vector2, VectorOptions>(target, duration, end, get, (s, e, t, r) =>
-            {
-                float y = Snap(F(s.y, e.y, t), snap);
-                set(new Vector2(yOnly ? get().x : Snap(F(s.x, e.x, t), snap), y));
-            }, (s, e) => yOnly ? Math.Abs(e.y - s.y) : Len(e.x - s.x, e.y - s.y, 0f));
+            return AxisTo(target, () => target.localScale, v => target.localScale = v, axis, end, duration, false);
         }
 
-        internal static TweenerCore<Color, Color, ColorOptions> Alpha(object target, Func<Color> get, Action<Color> set, float end, float duration)
+        internal static Tweener Alpha(object target, Func<Color> get, Action<Color> set, float end, float duration)
         {
-            return DOTween.Make<Color, Color, ColorOptions>(target, duration, new Color(0f, 0f, 0f, end), get, (s, e, t, r) =>
+            return DOTween.Make(target, duration, new Color(0f, 0f, 0f, end), get, (s, e, t, r) =>
             {
                 Color c = get();
                 set(new Color(c.r, c.g, c.b, F(s.a, e.a, t)));
             }, (s, e) => Math.Abs(e.a - s.a));
         }
 
-        internal static TweenerCore<Quaternion, Vector3, QuaternionOptions> Rotate(Transform target, Func<Quaternion> get, Action<Quaternion> set, Vector3 end, float duration, RotateMode mode)
+        internal static Tweener Rotate(Transform target, Func<Quaternion> get, Action<Quaternion> set, Vector3 end, float duration, RotateMode mode)
         {
-            return DOTween.Make<Quaternion, Vector3, QuaternionOptions>(target, duration, end, () => get().eulerAngles, (s, e, t, r) =>
+            return DOTween.Make(target, duration, end, () => get().eulerAngles, (s, e, t, r) =>
             {
                 if (mode == RotateMode.Fast) e = new Vector3(s.x + Wrap(e.x - s.x), s.y + Wrap(e.y - s.y), s.z + Wrap(e.z - s.z));
                 set(Quaternion.Euler(Lerp(s, e, t)));
@@ -274,7 +268,7 @@ namespace DG.Tweening
         // A tween that adds a path of offsets (by raw time 0..1, zero at both ends) to the start value.
         internal static Tweener Offset(Transform target, Func<Vector3> get, Action<Vector3> set, float duration, Func<float, Vector3> path)
         {
-            return DOTween.Make<Vector3, Vector3, VectorOptions>(target, duration, Vector3.zero, get, (s, e, t, r) =>
+            return DOTween.Make(target, duration, Vector3.zero, get, (s, e, t, r) =>
             {
                 Vector3 o = path(r);
                 set(new Vector3(s.x + o.x, s.y + o.y, s.z + o.z));
@@ -282,7 +276,7 @@ namespace DG.Tweening
         }
 
         // Random offsets, vibrato per second, shrinking to zero at the end.
-        internal static Func<float, Vector3> Shake(float duration, Vector3 strength, int vibrato)
+        internal static Tweener Shake(Transform target, Func<Vector3> get, Action<Vector3> set, float duration, Vector3 strength, int vibrato)
         {
             int n = Math.Max(2, (int)(vibrato * duration));
             var points = new Vector3[n + 1];
@@ -293,12 +287,12 @@ namespace DG.Tweening
                 points[k] = new Vector3(UnityEngine.Random.Range(-1f, 1f) * strength.x * fade,
                     UnityEngine.Random.Range(-1f, 1f) * strength.y * fade, UnityEngine.Random.Range(-1f, 1f) * strength.z * fade);
             }
-            return r =>
+            return Offset(target, get, set, duration, r =>
             {
                 float f = Math.Max(0f, Math.Min(1f, r)) * n;
                 int k = Math.Min(n - 1, (int)f);
                 return Lerp(points[k], points[k + 1], f - k);
-            };
+            });
         }
 
         // A bounce towards the punch vibrato times, decaying; elasticity scales the swings back.

@@ -2,48 +2,17 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening.Core;
 
 namespace DG.Tweening.Plugins.Options
 {
+    // Only so that `using DG.Tweening.Plugins.Options;` resolves: the shortcuts here return Tweener.
     public struct FloatOptions { }
-    public struct ColorOptions { }
-    public struct VectorOptions { }
-    public struct QuaternionOptions { }
 }
 
 namespace DG.Tweening.Core
 {
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
-
-    // A tweener over values of type T2 written to the target as T1; reading, writing and the
-    // speed-based distance are supplied by the shortcut that made it.
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
-    {
-        internal Func<T2> read;
-        internal Action<T2, T2, float, float> write;   // start, end, eased t, raw t
-        internal Func<T2, T2, float> distance;
-        internal T2 startValue, endValue;
-
-        internal override void Startup()
-        {
-            startValue = read();
-            if (speedBased && parent == null && duration > 0f)
-                duration = distance == null ? 0f : distance(startValue, endValue) / duration;
-        }
-
-        internal override void Apply(float eased, float raw) { write(startValue, endValue, eased, raw); }
-
-        internal override void MakeFrom()
-        {
-            T2 current = read();
-            startValue = endValue;
-            endValue = current;
-            started = true;
-            write(startValue, endValue, 0f, 0f);
-        }
-    }
 }
 
 namespace DG.Tweening
@@ -71,7 +40,7 @@ namespace DG.Tweening
         internal int Loops { get { return loops < 0 ? (parent != null ? 1 : -1) : Math.Max(1, loops); } }
         internal float Full { get { return Loops < 0 ? float.PositiveInfinity : duration * Loops; } }
         internal float Total { get { return isComplete ? duration * Loops : completedLoops * duration + position; } }
-        internal bool Dead { get { var o = target as UnityEngine.Object; return target is UnityEngine.Object && o == null; } }
+        internal bool Dead { get { return target is UnityEngine.Object o && o == null; } }
 
         internal virtual void Startup() { }
         internal abstract void Render(int cycle, float pos, bool callbacks);
@@ -151,8 +120,7 @@ namespace DG.Tweening
             }
             active = false;
             isPlaying = false;
-            var s = this as Sequence;
-            if (s != null) foreach (var item in s.items) if (item.tween != null) item.tween.active = false;
+            if (this is Sequence s) foreach (var item in s.items) if (item.tween != null) item.tween.active = false;
             DOTween.Fire(onKill);
         }
     }
@@ -167,6 +135,34 @@ namespace DG.Tweening
             if (Dead) return;
             float t = Cycle(cycle, pos);
             Apply(DOTween.Evaluate(ease, t), t);
+        }
+    }
+
+    // A tweener over values of type T; reading, writing and the speed-based distance are supplied
+    // by the shortcut that made it.
+    internal sealed class TweenerCore<T> : Tweener
+    {
+        internal Func<T> read;
+        internal Action<T, T, float, float> write;   // start, end, eased t, raw t
+        internal Func<T, T, float> distance;
+        internal T startValue, endValue;
+
+        internal override void Startup()
+        {
+            startValue = read();
+            if (speedBased && parent == null && duration > 0f)
+                duration = distance == null ? 0f : distance(startValue, endValue) / duration;
+        }
+
+        internal override void Apply(float eased, float raw) { write(startValue, endValue, eased, raw); }
+
+        internal override void MakeFrom()
+        {
+            T current = read();
+            startValue = endValue;
+            endValue = current;
+            started = true;
+            write(startValue, endValue, 0f, 0f);
         }
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for the device and OS plug-ins (Stan's Assets SA.*, Android Native, iOS Native, Ultimate Mobile, app store page):
-// each call prints and is kept; shares succeed, package and URL checks answer not installed, no launch notification.
+// each call prints; shares succeed, package and URL checks answer not installed, no launch notification.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using SA.Common.Models;
 using SA.Common.Pattern;
@@ -35,7 +34,7 @@ namespace SA.Common.Models
     public class Result
     {
         public Result(bool succeeded) { IsSucceeded = succeeded; }
-        public bool IsSucceeded { get; private set; }
+        public bool IsSucceeded { get; }
     }
 }
 
@@ -45,27 +44,15 @@ namespace SA.IOSNative.System
     {
         public static bool CheckUrl(string url)
         {
-            DeviceStandIns.Record("[iOSNative] CheckUrl " + url + " -> not installed");
+            PluginStandIns.Print("[iOSNative] CheckUrl " + url + " -> not installed");
             return false;
         }
     }
 }
 
-public static class DeviceStandIns
-{
-    public static readonly List<string> Calls = new List<string>();
-    // Stand-in only: local notifications scheduled (Android and iOS), as "in SECONDS s: TITLE / MESSAGE".
-    public static readonly List<string> ScheduledNotifications = new List<string>();
-
-    internal static void Record(string line) { PluginStandIns.Record(Calls, line); }
-
-    internal static void Reset() { Calls.Clear(); ScheduledNotifications.Clear(); }
-}
-
 public class AN_PackageCheckResult : Result
 {
-    public AN_PackageCheckResult(string packageName, bool installed) : base(installed) { this.packageName = packageName; }
-    public string packageName { get; private set; }
+    public AN_PackageCheckResult(bool installed) : base(installed) { }
 }
 
 public class AndroidNativeUtility : Singleton<AndroidNativeUtility>
@@ -74,21 +61,19 @@ public class AndroidNativeUtility : Singleton<AndroidNativeUtility>
 
     public void CheckIsPackageInstalled(string packageName)
     {
-        DeviceStandIns.Record("[AndroidNative] CheckIsPackageInstalled " + packageName + " -> not installed");
-        if (OnPackageCheckResult != null) OnPackageCheckResult(new AN_PackageCheckResult(packageName, false));
+        PluginStandIns.Print("[AndroidNative] CheckIsPackageInstalled " + packageName + " -> not installed");
+        OnPackageCheckResult?.Invoke(new AN_PackageCheckResult(false));
     }
 }
 
 public class AndroidNotificationBuilder
 {
+    internal readonly string Text;
+
     public AndroidNotificationBuilder(int id, string title, string message, int time)
     {
-        Id = id; Title = title; Message = message; Time = time;
+        Text = "#" + id + " in " + time + " s: " + title + " / " + message;
     }
-    public int Id { get; private set; }
-    public string Title { get; private set; }
-    public string Message { get; private set; }
-    public int Time { get; private set; }
 }
 
 public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
@@ -99,18 +84,13 @@ public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
 
     public int GetNextId { get { return ++lastId; } }
 
-    public void ScheduleLocalNotification(AndroidNotificationBuilder builder)
-    {
-        var text = "in " + builder.Time + " s: " + builder.Title + " / " + builder.Message;
-        DeviceStandIns.ScheduledNotifications.Add(text);
-        DeviceStandIns.Record("[AndroidNative] ScheduleLocalNotification #" + builder.Id + " " + text);
-    }
+    public void ScheduleLocalNotification(AndroidNotificationBuilder builder) { PluginStandIns.Print("[AndroidNative] ScheduleLocalNotification " + builder.Text); }
 
     // The app was not launched from a notification: reports -1.
     public void LocadAppLaunchNotificationId()
     {
-        DeviceStandIns.Record("[AndroidNative] LocadAppLaunchNotificationId -> -1");
-        if (OnNotificationIdLoaded != null) OnNotificationIdLoaded(-1);
+        PluginStandIns.Print("[AndroidNative] LocadAppLaunchNotificationId -> -1");
+        OnNotificationIdLoaded?.Invoke(-1);
     }
 }
 
@@ -118,27 +98,21 @@ public class AndroidSocialGate
 {
     public static event Action<bool, string> OnShareIntentCallback;
 
-    internal static void RaiseShared(string package)
-    {
-        if (OnShareIntentCallback != null) OnShareIntentCallback(true, package);
-    }
+    internal static void RaiseShared(string package) { OnShareIntentCallback?.Invoke(true, package); }
 }
 
 public class IOSSocialManager
 {
     public static event Action<Result> OnTwitterPostResult;
 
-    internal static void RaiseTwitterPosted()
-    {
-        if (OnTwitterPostResult != null) OnTwitterPostResult(new Result(true));
-    }
+    internal static void RaiseTwitterPosted() { OnTwitterPostResult?.Invoke(new Result(true)); }
 }
 
 public class IOSNativeUtility
 {
-    public static bool IsRunningTestFlightBeta { get { return false; } }
+    public static bool IsRunningTestFlightBeta => false;
 
-    public static void SetApplicationBagesNumber(int count) { DeviceStandIns.Record("[iOSNative] SetApplicationBagesNumber " + count); }
+    public static void SetApplicationBagesNumber(int count) { PluginStandIns.Print("[iOSNative] SetApplicationBagesNumber " + count); }
 }
 
 public class ISN_LocalNotification
@@ -157,19 +131,14 @@ public class ISN_LocalNotification
 
     public void Schedule()
     {
-        var text = "in " + (int)Math.Round((time - DateTime.Now).TotalSeconds) + " s: " + message;
-        DeviceStandIns.ScheduledNotifications.Add(text);
-        DeviceStandIns.Record("[iOSNative] ISN_LocalNotification.Schedule " + text + " badges=" + badges + (useSound ? " sound" : ""));
+        PluginStandIns.Print("[iOSNative] ISN_LocalNotification.Schedule in " + (int)Math.Round((time - DateTime.Now).TotalSeconds) + " s: " + message
+            + " badges=" + badges + (useSound ? " sound" : ""));
     }
 }
 
 public class UM_NotificationController : Singleton<UM_NotificationController>
 {
-    public void CancelAllLocalNotifications()
-    {
-        DeviceStandIns.ScheduledNotifications.Clear();
-        DeviceStandIns.Record("[UltimateMobile] CancelAllLocalNotifications");
-    }
+    public void CancelAllLocalNotifications() { PluginStandIns.Print("[UltimateMobile] CancelAllLocalNotifications"); }
 }
 
 // The share sheet reports success at once (iOS and Android callbacks); mail just opens.
@@ -177,63 +146,57 @@ public static class UM_ShareUtility
 {
     public static void TwitterShare(string status)
     {
-        DeviceStandIns.Record("[UltimateMobile] TwitterShare " + status);
+        PluginStandIns.Print("[UltimateMobile] TwitterShare " + status);
         IOSSocialManager.RaiseTwitterPosted();
         AndroidSocialGate.RaiseShared("com.twitter.android");
     }
 
     public static void ShareMedia(string caption, string message)
     {
-        DeviceStandIns.Record("[UltimateMobile] ShareMedia " + caption + " / " + message);
+        PluginStandIns.Print("[UltimateMobile] ShareMedia " + caption + " / " + message);
         AndroidSocialGate.RaiseShared("android.intent.action.SEND");
     }
 
     public static void SendMail(string subject, string body, string recipients)
     {
-        DeviceStandIns.Record("[UltimateMobile] SendMail to " + recipients + ": " + subject + " / " + body);
+        PluginStandIns.Print("[UltimateMobile] SendMail to " + recipients + ": " + subject + " / " + body);
     }
 }
 
 public class AppstoreHandler
 {
-    static AppstoreHandler instance;
-    public static AppstoreHandler Instance { get { return instance ?? (instance = new AppstoreHandler()); } }
+    public static AppstoreHandler Instance { get; } = new AppstoreHandler();
 
     public static event Action OnAppStoreClosed;
 
     // Opens the store page; the user comes straight back, so OnAppStoreClosed follows.
     public void openAppInStore(string appId)
     {
-        DeviceStandIns.Record("[AppstoreHandler] openAppInStore " + appId);
-        if (OnAppStoreClosed != null) OnAppStoreClosed();
+        PluginStandIns.Print("[AppstoreHandler] openAppInStore " + appId);
+        OnAppStoreClosed?.Invoke();
     }
 }
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
-        protected readonly string className;
+        readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            this.className = className;
-        }
+        public AndroidJavaObject(string className) { this.className = className; }
 
         public ReturnType GetStatic<ReturnType>(string fieldName)
         {
-            DeviceStandIns.Record("[AndroidJava] " + className + ".GetStatic " + fieldName);
+            PluginStandIns.Print("[AndroidJava] " + className + ".GetStatic " + fieldName);
             if (typeof(ReturnType) == typeof(AndroidJavaObject)) return (ReturnType)(object)new AndroidJavaObject(className + "." + fieldName);
             return default(ReturnType);
         }
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args)
         {
-            DeviceStandIns.Record("[AndroidJava] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+            PluginStandIns.Print("[AndroidJava] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
             return default(ReturnType);
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -1,4 +1,4 @@
-// Stand-in helper for the plug-in stand-ins (analytics, push, device, store): one printed line per call, kept for tests.
+// Stand-in helper for the plug-in stand-ins (analytics, push, device, store): one printed line per call.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,17 +6,14 @@ using System.Linq;
 
 public static class PluginStandIns
 {
-    // Every call line of every plug-in stand-in, in order.
-    public static readonly List<string> AllCalls = new List<string>();
-
-    public static void Record(List<string> calls, string line)
+    // Prints a call line; also keeps it in `calls` for the stand-ins whose call list a test reads.
+    internal static void Print(string line, List<string> calls = null)
     {
-        calls.Add(line);
-        AllCalls.Add(line);
+        calls?.Add(line);
         UnityEngine.Debug.Log(line);
     }
 
-    public static string Format<T>(IEnumerable<KeyValuePair<string, T>> pairs)
+    internal static string Format<T>(IEnumerable<KeyValuePair<string, T>> pairs)
     {
         if (pairs == null) return "null";
         return "{" + string.Join(", ", pairs.Select(p => p.Key + "=" + Convert.ToString(p.Value, CultureInfo.InvariantCulture))) + "}";
@@ -25,12 +22,8 @@ public static class PluginStandIns
     // Clears the calls and static state of the plug-in stand-ins (for tests, next to Engine.Reset).
     public static void Reset()
     {
-        AllCalls.Clear();
         UnityEngine.Purchasing.StandInStore.Reset();
-        UnityEngine.Analytics.Analytics.Calls.Clear();
         KHD.FlurryAnalytics.Calls.Clear();
-        mixpanel.Mixpanel.Calls.Clear();
         OneSignal.Reset();
-        DeviceStandIns.Reset();
     }
 }

@@ -5,8 +5,8 @@ namespace BitBenderGames
 {
     public class MobileTouchCamera : MonoBehaviour
     {
-        // Stand-in only: screen pixels a touch must move before it counts as a drag.
-        public float dragStartDistance = 20f;
+        // Screen pixels a touch must move before it counts as a drag.
+        const float DragStartDistance = 20f;
 
         Camera cam;
         bool touching;
@@ -37,7 +37,7 @@ namespace BitBenderGames
                 IsDragging = false;
                 touchStart = touch.position;
             }
-            else if ((touch.position - touchStart).magnitude >= dragStartDistance)
+            else if ((touch.position - touchStart).magnitude >= DragStartDistance)
                 IsDragging = true;
             if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) touching = IsDragging = false;
         }

@@ -7,59 +7,54 @@ public class OneSignal
     public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
     public const string StandInPlayerId = "standin-player-id";
-    public const string StandInPushToken = "standin-push-token";
+    const string StandInPushToken = "standin-push-token";
 
+    // Kept for tests: the calls, and the tags as the server would hold them.
     public static readonly List<string> Calls = new List<string>();
-    // Stand-in only: the tags as the server would hold them.
     public static readonly Dictionary<string, string> Tags = new Dictionary<string, string>();
-    public static bool Registered { get; private set; }
-    public static bool Subscribed { get; private set; }
+    static bool registered;
 
     public static IdsAvailableCallback idsAvailableDelegate;
     static IdsAvailableCallback pendingIdsCallback;
     static NotificationOpened openedHandler;
 
+    static void Print(string line) { PluginStandIns.Print("[OneSignal] " + line, Calls); }
+
     public class UnityBuilder
     {
-        NotificationOpened opened;
-
         public UnityBuilder Settings(Dictionary<string, bool> settings)
         {
-            PluginStandIns.Record(Calls, "[OneSignal] Settings " + PluginStandIns.Format(settings));
+            Print("Settings " + PluginStandIns.Format(settings));
             return this;
         }
 
         public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
         {
-            opened = inNotificationOpenedDelegate;
+            openedHandler = inNotificationOpenedDelegate;
             return this;
         }
 
-        public void EndInit()
-        {
-            openedHandler = opened;
-            PluginStandIns.Record(Calls, "[OneSignal] EndInit");
-        }
+        public void EndInit() { Print("EndInit"); }
     }
 
     public static UnityBuilder StartInit(string appID, string googleProjectNumber)
     {
-        PluginStandIns.Record(Calls, "[OneSignal] StartInit " + appID + " " + googleProjectNumber);
+        Print("StartInit " + appID + " " + googleProjectNumber);
         return new UnityBuilder();
     }
 
     // Answers once the device is registered (at once if it already is).
     public static void IdsAvailable(IdsAvailableCallback inIdsAvailableDelegate)
     {
-        PluginStandIns.Record(Calls, "[OneSignal] IdsAvailable");
+        Print("IdsAvailable");
         pendingIdsCallback = inIdsAvailableDelegate;
-        if (Registered) ReportIds();
+        if (registered) ReportIds();
     }
 
     public static void RegisterForPushNotifications()
     {
-        PluginStandIns.Record(Calls, "[OneSignal] RegisterForPushNotifications");
-        Registered = Subscribed = true;
+        Print("RegisterForPushNotifications");
+        registered = true;
         ReportIds();
     }
 
@@ -67,57 +62,53 @@ public class OneSignal
     {
         var once = pendingIdsCallback;
         pendingIdsCallback = null;
-        if (idsAvailableDelegate != null) idsAvailableDelegate(StandInPlayerId, StandInPushToken);
-        if (once != null) once(StandInPlayerId, StandInPushToken);
+        idsAvailableDelegate?.Invoke(StandInPlayerId, StandInPushToken);
+        once?.Invoke(StandInPlayerId, StandInPushToken);
     }
 
-    public static void SetSubscription(bool enable)
-    {
-        Subscribed = enable;
-        PluginStandIns.Record(Calls, "[OneSignal] SetSubscription " + enable);
-    }
+    public static void SetSubscription(bool enable) { Print("SetSubscription " + enable); }
 
     public static void SendTag(string tagName, string tagValue)
     {
         Tags[tagName] = tagValue;
-        PluginStandIns.Record(Calls, "[OneSignal] SendTag " + tagName + "=" + tagValue);
+        Print("SendTag " + tagName + "=" + tagValue);
     }
 
     public static void SendTags(Dictionary<string, string> tags)
     {
         foreach (var pair in tags) Tags[pair.Key] = pair.Value;
-        PluginStandIns.Record(Calls, "[OneSignal] SendTags " + PluginStandIns.Format(tags));
+        Print("SendTags " + PluginStandIns.Format(tags));
     }
 
     public static void DeleteTag(string key)
     {
         Tags.Remove(key);
-        PluginStandIns.Record(Calls, "[OneSignal] DeleteTag " + key);
+        Print("DeleteTag " + key);
     }
 
     public static void DeleteTags(IList<string> keys)
     {
         foreach (var key in keys) Tags.Remove(key);
-        PluginStandIns.Record(Calls, "[OneSignal] DeleteTags " + string.Join(", ", keys));
+        Print("DeleteTags " + string.Join(", ", keys));
     }
 
-    public static void ClearOneSignalNotifications() { PluginStandIns.Record(Calls, "[OneSignal] ClearOneSignalNotifications"); }
+    public static void ClearOneSignalNotifications() { Print("ClearOneSignalNotifications"); }
 
     // Stand-in only: the device opens a push notification; the handler given at init gets it.
-    public static void OpenNotification(string title, string body = "")
+    public static void OpenNotification(string title, string body)
     {
-        PluginStandIns.Record(Calls, "[OneSignal] NotificationOpened " + title + (string.IsNullOrEmpty(body) ? "" : " / " + body));
+        Print("NotificationOpened " + title + (string.IsNullOrEmpty(body) ? "" : " / " + body));
         var result = new OSNotificationOpenedResult
         {
             notification = new OSNotification { payload = new OSNotificationPayload { title = title, body = body } }
         };
-        if (openedHandler != null) openedHandler(result);
+        openedHandler?.Invoke(result);
     }
 
     internal static void Reset()
     {
         Calls.Clear(); Tags.Clear();
-        Registered = Subscribed = false;
+        registered = false;
         idsAvailableDelegate = null;
         pendingIdsCallback = null;
         openedHandler = null;

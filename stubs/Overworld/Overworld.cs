@@ -14,12 +14,12 @@ namespace Overworld
         public bool passableByDefault = true;
         public List<string> passExemptions = new List<string>();
 
-        public Attachment() { }
-        public Attachment(Node to) { To = to; }
+        internal Attachment(Node to) { To = to; }
 
-        public bool IsPassableFor(string tag)
+        // Whether a user with this tag may walk attachment a (false for a missing attachment or end).
+        internal static bool Passable(Attachment a, string tag)
         {
-            return passableByDefault != passExemptions.Contains(tag);
+            return a != null && a.To != null && a.passableByDefault != a.passExemptions.Contains(tag);
         }
     }
 
@@ -55,7 +55,7 @@ namespace Overworld
 
     public class NodeManager : MonoBehaviour
     {
-        public bool showAttachments = true;
+        public bool showAttachments;
 
         protected virtual void Start() { }
     }
@@ -65,8 +65,8 @@ namespace Overworld
         public Node parentNode;
         public List<Attachment> attachmentPath = new List<Attachment>();
         public bool Moving;
-        // Stand-in only: seconds one attachment takes to walk (0 = at once).
-        public float moveDuration = 0.3f;
+        // Seconds one attachment takes to walk.
+        const float MoveDuration = 0.3f;
 
         public event Action OnMoveStart;
         public event Action OnMove;
@@ -76,8 +76,6 @@ namespace Overworld
         [NonSerialized] Node moveTarget;
         [NonSerialized] Vector3 moveFrom;
         [NonSerialized] float moveTime;
-
-        string UserTag { get { return gameObject.tag; } }
 
         public void setGoal(Node goal) { this.goal = goal; }
 
@@ -91,7 +89,7 @@ namespace Overworld
             var queue = new Queue<Node>();
             queue.Enqueue(parentNode);
             from[parentNode] = null;
-            string tag = UserTag;
+            string tag = gameObject.tag;
             while (queue.Count > 0)
             {
                 var node = queue.Dequeue();
@@ -102,7 +100,7 @@ namespace Overworld
                 }
                 foreach (var a in node.attachments)
                 {
-                    if (a == null || a.To == null || from.ContainsKey(a.To) || !a.IsPassableFor(tag)) continue;
+                    if (!Attachment.Passable(a, tag) || from.ContainsKey(a.To)) continue;
                     from[a.To] = node;
                     via[a.To] = a;
                     queue.Enqueue(a.To);
@@ -120,12 +118,12 @@ namespace Overworld
         }
 
         // Stand-in only (used by NodeHelper and NodePlayer): start walking the next attachment of the path.
-        public void Advance()
+        internal void Advance()
         {
             if (Moving || attachmentPath.Count == 0) return;
             var next = attachmentPath[0];
             attachmentPath.RemoveAt(0);
-            if (next == null || next.To == null || !next.IsPassableFor(UserTag))
+            if (!Attachment.Passable(next, gameObject.tag))
             {
                 attachmentPath.Clear();
                 return;
@@ -134,17 +132,16 @@ namespace Overworld
             moveTarget = next.To;
             moveFrom = transform.position;
             moveTime = 0f;
-            if (OnMoveStart != null) OnMoveStart();
-            if (moveDuration <= 0f) Arrive();
+            OnMoveStart?.Invoke();
         }
 
         void Update()
         {
             if (!Moving || moveTarget == null) return;
             moveTime += Time.deltaTime;
-            if (moveTime >= moveDuration) { Arrive(); return; }
-            transform.position = Vector3.Lerp(moveFrom, moveTarget.transform.position, moveTime / moveDuration);
-            if (OnMove != null) OnMove();
+            if (moveTime >= MoveDuration) { Arrive(); return; }
+            transform.position = Vector3.Lerp(moveFrom, moveTarget.transform.position, moveTime / MoveDuration);
+            OnMove?.Invoke();
         }
 
         void Arrive()
@@ -153,8 +150,8 @@ namespace Overworld
             parentNode = moveTarget;
             moveTarget = null;
             Moving = false;
-            if (OnMove != null) OnMove();
-            if (OnMoveEnd != null) OnMoveEnd();
+            OnMove?.Invoke();
+            OnMoveEnd?.Invoke();
         }
     }
 
@@ -162,7 +159,7 @@ namespace Overworld
     {
         [NonSerialized] NodeUser user;
         public Vector2 moveVector;
-        [NonSerialized] TKSwipeRecognizer swipe;
+        [NonSerialized] readonly TKSwipeRecognizer swipe = new TKSwipeRecognizer();
 
         public NodeUser NodeUserObject
         {
@@ -181,7 +178,6 @@ namespace Overworld
         // from the current node in the direction of moveVector, if one lies within 45 degrees and may be passed.
         public void DoMovement()
         {
-            if (swipe == null) swipe = new TKSwipeRecognizer();
             if (swipe.Track()) BroadcastMessage("OnSwiped", swipe, SendMessageOptions.DontRequireReceiver);
 
             var nodeUser = NodeUserObject;
@@ -193,7 +189,7 @@ namespace Overworld
             float bestDot = 0.7071f;
             foreach (var a in nodeUser.parentNode.attachments)
             {
-                if (a == null || a.To == null || !a.IsPassableFor(gameObject.tag)) continue;
+                if (!Attachment.Passable(a, gameObject.tag)) continue;
                 Vector2 d = a.To.transform.position - here;
                 if (d.magnitude <= 0f) continue;
                 d = d.normalized;

@@ -49,13 +49,12 @@ namespace PathologicalGames
     public class SpawnPool : MonoBehaviour
     {
         public string poolName = "";
-        public List<Transform> prefabList = new List<Transform>();
+        internal readonly List<Transform> prefabList = new List<Transform>();
 
-        [NonSerialized] PrefabsDict _prefabs;
         [NonSerialized] readonly Dictionary<Transform, Transform> prefabOf = new Dictionary<Transform, Transform>();
         [NonSerialized] readonly List<Transform> despawned = new List<Transform>();
 
-        public PrefabsDict prefabs { get { return _prefabs ?? (_prefabs = new PrefabsDict(this)); } }
+        public PrefabsDict prefabs { get { return new PrefabsDict(this); } }
 
         // Stand-in only: registers a prefab (made with Engine.CreatePrefab) to be looked up by its name.
         public void AddPrefab(Transform prefab)
@@ -63,23 +62,7 @@ namespace PathologicalGames
             if (prefab != null && !prefabList.Contains(prefab)) prefabList.Add(prefab);
         }
 
-        // Stand-in only: instances this pool made that are live and not despawned.
-        public List<Transform> Spawned
-        {
-            get
-            {
-                var list = new List<Transform>();
-                foreach (var inst in prefabOf.Keys)
-                    if (inst != null && !despawned.Contains(inst)) list.Add(inst);
-                return list;
-            }
-        }
-
-        void Awake()
-        {
-            if (string.IsNullOrEmpty(poolName)) poolName = gameObject.name.Replace("Pool", "");
-            PoolManager.Pools.Add(this);
-        }
+        void Awake() { PoolManager.Pools.Add(this); }
 
         void OnDestroy() { PoolManager.Pools.Remove(this); }
 
@@ -89,10 +72,8 @@ namespace PathologicalGames
         {
             if (prefab == null) throw new ArgumentNullException("prefab");
             AddPrefab(prefab);
-            Transform inst = null;
             despawned.RemoveAll(t => t == null);
-            foreach (var t in despawned)
-                if (prefabOf[t] == prefab) { inst = t; break; }
+            var inst = despawned.Find(t => prefabOf[t] == prefab);
             if (inst != null) despawned.Remove(inst);
             else
             {
@@ -109,8 +90,6 @@ namespace PathologicalGames
             inst.BroadcastMessage("OnSpawned", this, SendMessageOptions.DontRequireReceiver);
             return inst;
         }
-
-        public void Despawn(Transform instance) { Despawn(instance, transform); }
 
         public void Despawn(Transform instance, Transform parent)
         {

@@ -1,6 +1,5 @@
-// Stand-in for SVG Importer (SVGImporter): vector assets made of layers of filled shapes, the components that show them and the modifiers they hand the layers to when they draw; art is blank.
+// Stand-in for SVG Importer (SVGImporter): vector assets made of layers of filled shapes, the image that shows them and the modifiers it hands the layers to when it draws; art is blank.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,23 +11,21 @@ namespace SVGImporter
 
     public struct SVGLayer
     {
+        // Not read by src/; the host names the layers it builds.
         public string name;
         public SVGShape[] shapes;
     }
 
-    [Serializable]
+    // Nothing here selects layers, so the selection is always empty.
     public class SVGLayerSelection
     {
-        [SerializeField] List<int> layers = new List<int>();
-        public bool Contains(int index) => layers.Contains(index);
-        // Stand-in only: the host selects layers by index.
-        public void Add(int index) => layers.Add(index);
+        public bool Contains(int index) => false;
     }
 
     public class SVGAsset : ScriptableObject
     {
-        // Stand-in only: the host sets the size and the layers (default: 100 x 100, no layers).
-        public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(100f, 100f, 0f));
+        public Bounds bounds { get; } = new Bounds(Vector3.zero, new Vector3(100f, 100f, 0f));
+        // Stand-in only: the host sets the layers (default: none).
         public SVGLayer[] layers = new SVGLayer[0];
     }
 
@@ -40,9 +37,9 @@ namespace SVGImporter
         protected abstract void PrepareForRendering(SVGLayer[] layers, SVGAsset svgAsset, bool force);
 
         // A draw of asset by owner: a copy of its layers, handed to each enabled modifier on owner's object.
-        internal static SVGLayer[] Draw(Component owner, SVGAsset asset, bool force)
+        internal static void Draw(Component owner, SVGAsset asset, bool force)
         {
-            if (asset == null) return null;
+            if (asset == null) return;
             var layers = new SVGLayer[asset.layers == null ? 0 : asset.layers.Length];
             for (int i = 0; i < layers.Length; i++)
             {
@@ -51,16 +48,13 @@ namespace SVGImporter
             }
             foreach (var m in owner.GetComponents<SVGModifier>())
                 if (m.enabled) m.PrepareForRendering(layers, asset, force);
-            return layers;
         }
     }
 
-    public class SVGImage : MaskableGraphic
+    public class SVGImage : Graphic
     {
         [SerializeField] SVGAsset m_VectorGraphics;
         [NonSerialized] bool dirty = true;
-        // Stand-in only: the layers as last drawn (after the modifiers).
-        [NonSerialized] public SVGLayer[] drawnLayers;
 
         public SVGAsset vectorGraphics { get => m_VectorGraphics; set { m_VectorGraphics = value; dirty = true; } }
 
@@ -70,41 +64,26 @@ namespace SVGImporter
         {
             bool force = dirty;
             dirty = false;
-            drawnLayers = SVGModifier.Draw(this, m_VectorGraphics, force);
+            SVGModifier.Draw(this, m_VectorGraphics, force);
         }
     }
 
-    public class SVGRenderer : MonoBehaviour
-    {
-        [SerializeField] SVGAsset m_VectorGraphics;
-        [NonSerialized] bool dirty = true;
-        // Stand-in only: the layers as last drawn (after the modifiers).
-        [NonSerialized] public SVGLayer[] drawnLayers;
-
-        public SVGAsset vectorGraphics { get => m_VectorGraphics; set { m_VectorGraphics = value; dirty = true; } }
-
-        void LateUpdate()
-        {
-            bool force = dirty;
-            dirty = false;
-            drawnLayers = SVGModifier.Draw(this, m_VectorGraphics, force);
-        }
-    }
+    // Only a field type in src/ (SVGLayerColors.targetRenderer); nothing creates one.
+    public class SVGRenderer : MonoBehaviour { }
 
     public class SVGFrameAnimator : MonoBehaviour
     {
+        // Stand-in only: set by the host.
         public SVGAsset[] frames = new SVGAsset[0];
         public float frameIndex;
 
-        // Shows frames[frameIndex] on the object's SVGImage or SVGRenderer (when frames are given).
+        // Shows frames[frameIndex] on the object's SVGImage (when frames are given).
         void LateUpdate()
         {
             if (frames == null || frames.Length == 0) return;
             var frame = frames[Mathf.Clamp((int)frameIndex, 0, frames.Length - 1)];
             var image = GetComponent<SVGImage>();
             if (image != null && image.vectorGraphics != frame) image.vectorGraphics = frame;
-            var renderer = GetComponent<SVGRenderer>();
-            if (renderer != null && renderer.vectorGraphics != frame) renderer.vectorGraphics = frame;
         }
     }
 }

@@ -10,17 +10,8 @@ namespace SmartLocalization
     public class SmartCultureInfo
     {
         public string languageCode;
-        public string englishName;
-        public string nativeName;
-        public bool isRightToLeft;
 
-        public SmartCultureInfo(string languageCode, string englishName, string nativeName, bool isRightToLeft)
-        {
-            this.languageCode = languageCode;
-            this.englishName = englishName;
-            this.nativeName = nativeName;
-            this.isRightToLeft = isRightToLeft;
-        }
+        public SmartCultureInfo(string languageCode) { this.languageCode = languageCode; }
     }
 
     public class LanguageManager : MonoBehaviour
@@ -40,9 +31,7 @@ namespace SmartLocalization
 
         public static void SetDontDestroyOnLoad() { DontDestroyOnLoad(Instance.gameObject); }
 
-        public SmartCultureInfo CurrentlyLoadedCulture { get; private set; }
-
-        public static string LanguageFile(string languageCode)
+        static string LanguageFile(string languageCode)
         {
             return Path.Combine(AppContext.BaseDirectory, "Resources", "Localization", "Language." + languageCode + ".resx");
         }
@@ -50,7 +39,7 @@ namespace SmartLocalization
         // The simulated device speaks English, the only language the game ships.
         public SmartCultureInfo GetDeviceCultureIfSupported()
         {
-            return File.Exists(LanguageFile("en")) ? new SmartCultureInfo("en", "English", "English", false) : null;
+            return File.Exists(LanguageFile("en")) ? new SmartCultureInfo("en") : null;
         }
 
         public void ChangeLanguage(SmartCultureInfo cultureInfo)
@@ -61,7 +50,6 @@ namespace SmartLocalization
                 return;
             }
             texts = Load(LanguageFile(cultureInfo.languageCode));
-            CurrentlyLoadedCulture = cultureInfo;
             Debug.Log("[SmartLocalization] ChangeLanguage " + cultureInfo.languageCode + " (" + texts.Count + " keys)");
         }
 
@@ -76,22 +64,12 @@ namespace SmartLocalization
         // English plural rule: 1 takes the key itself, any other count KEY_PLURAL when the file has it.
         public string GetTextValue(string key, int count)
         {
-            if (count != 1 && Texts.ContainsKey(key + "_PLURAL")) return Texts[key + "_PLURAL"];
+            string plural;
+            if (count != 1 && Texts.TryGetValue(key + "_PLURAL", out plural)) return plural;
             return GetTextValue(key);
         }
 
-        Dictionary<string, string> Texts
-        {
-            get
-            {
-                if (texts == null)
-                {
-                    CurrentlyLoadedCulture = new SmartCultureInfo("en", "English", "English", false);
-                    texts = Load(LanguageFile("en"));
-                }
-                return texts;
-            }
-        }
+        Dictionary<string, string> Texts { get { return texts ?? (texts = Load(LanguageFile("en"))); } }
 
         static readonly Dictionary<string, Dictionary<string, string>> cache = new Dictionary<string, Dictionary<string, string>>();
 

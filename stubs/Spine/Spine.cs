@@ -7,24 +7,22 @@ namespace Spine
 {
     public class ExposedList<T>
     {
-        public T[] Items;
-        public int Count;
+        public T[] Items = new T[4];
+        int count;
 
-        public ExposedList(int capacity = 4) { Items = new T[capacity]; }
-
+        // Stand-in only: the host adds the animations.
         public void Add(T item)
         {
-            if (Count == Items.Length) Array.Resize(ref Items, Math.Max(4, Count * 2));
-            Items[Count++] = item;
+            if (count == Items.Length) Array.Resize(ref Items, count * 2);
+            Items[count++] = item;
         }
     }
 
     public class Animation
     {
-        public string Name { get; }
-        // Stand-in only: settable by the host; 1 s unless given.
-        public float Duration { get; set; }
-        public Animation(string name, float duration = 1f) { Name = name; Duration = duration; }
+        internal readonly float duration;
+        // Stand-in only: made by the host; the name is not kept.
+        public Animation(string name, float duration) { this.duration = duration; }
     }
 
     public class SkeletonData
@@ -39,34 +37,24 @@ namespace Spine
         public Skeleton(SkeletonData data) { Data = data; }
     }
 
-    public class TrackEntry
-    {
-        public Animation Animation { get; internal set; }
-        public bool Loop { get; set; }
-        public float Time { get; set; }
-    }
-
     public class AnimationState
     {
         public delegate void StartEndDelegate(AnimationState state, int trackIndex);
 
-        // Raised when a track's animation ends: a one-shot one has run its duration, or it is replaced or cleared.
+        // Raised when a track's animation ends: a one-shot one has run its duration, or it is replaced.
         public event StartEndDelegate End;
 
-        readonly List<TrackEntry> tracks = new List<TrackEntry>();
+        sealed class Track { internal Animation animation; internal bool loop; internal float time; }
+        readonly List<Track> tracks = new List<Track>();
 
-        public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
-
-        public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop)
+        public void SetAnimation(int trackIndex, Animation animation, bool loop)
         {
             if (animation == null) throw new ArgumentNullException(nameof(animation));
             ClearTrack(trackIndex);
-            var entry = new TrackEntry { Animation = animation, Loop = loop };
-            tracks[trackIndex] = entry;
-            return entry;
+            tracks[trackIndex] = new Track { animation = animation, loop = loop };
         }
 
-        public void ClearTrack(int trackIndex)
+        void ClearTrack(int trackIndex)
         {
             while (tracks.Count <= trackIndex) tracks.Add(null);
             if (tracks[trackIndex] == null) return;
@@ -74,14 +62,14 @@ namespace Spine
             End?.Invoke(this, trackIndex);
         }
 
-        public void Update(float delta)
+        internal void Update(float delta)
         {
             for (int i = 0; i < tracks.Count; i++)
             {
-                var e = tracks[i];
-                if (e == null) continue;
-                e.Time += delta;
-                if (!e.Loop && e.Time >= e.Animation.Duration) ClearTrack(i);
+                var t = tracks[i];
+                if (t == null) continue;
+                t.time += delta;
+                if (!t.loop && t.time >= t.animation.duration) ClearTrack(i);
             }
         }
     }
@@ -97,18 +85,14 @@ namespace Spine.Unity
 {
     public struct SubmeshInstruction { }
 
-    public class SkeletonRenderer : MonoBehaviour
+    public class SkeletonAnimation : MonoBehaviour
     {
         // Stand-in for the skeleton data asset: shared by clones; the host adds the animations.
         public SkeletonData skeletonData = new SkeletonData();
         [NonSerialized] Skeleton skeleton;
+        [NonSerialized] AnimationState animState;
 
         public Skeleton Skeleton => skeleton ??= new Skeleton(skeletonData);
-    }
-
-    public class SkeletonAnimation : SkeletonRenderer
-    {
-        [NonSerialized] AnimationState animState;
 
         public AnimationState state => animState ??= new AnimationState();
 

@@ -8,13 +8,13 @@ namespace TMPro
 {
     public class TMP_FontAsset : ScriptableObject { }
 
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
-        [SerializeField] protected string m_text = "";
+        [SerializeField] string m_text = "";
 
-        public virtual string text { get => m_text; set { m_text = value ?? ""; SetVerticesDirty(); } }
+        public string text { get => m_text; set => m_text = value ?? ""; }
 
-        public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
+        public float alpha { get => color.a; set => SetAlpha(value); }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -24,9 +24,7 @@ namespace TMPro
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] string m_Text = "";
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
 
         public string text
         {
@@ -36,7 +34,7 @@ namespace TMPro
                 value = value ?? "";
                 if (m_Text == value) return;
                 m_Text = value;
-                m_OnValueChanged.Invoke(value);
+                onValueChanged.Invoke(value);
             }
         }
     }

@@ -3,13 +3,13 @@ using UnityEngine;
 
 public class TKSwipeRecognizer
 {
+    // Screen pixels a touch must travel to count as a swipe.
+    const float MinimumDistance = 50f;
+
     public Vector2 startPoint;
     public Vector2 endPoint;
-    // Stand-in only: screen pixels a touch must travel to count as a swipe.
-    public float minimumDistance = 50f;
 
     bool tracking;
-    Vector2 last;
 
     // Stand-in only: call once a frame; true on the frame a touch that travelled far enough ends.
     internal bool Track()
@@ -20,24 +20,19 @@ public class TKSwipeRecognizer
             if (touch.phase == TouchPhase.Began)
             {
                 tracking = true;
-                last = touch.position;
-                startPoint = touch.position;
+                startPoint = endPoint = touch.position;
                 return false;
             }
             if (!tracking) return false;
-            last = touch.position;
+            endPoint = touch.position;
             if (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled) return false;
             tracking = false;
-            return touch.phase == TouchPhase.Ended && Finish();
+            return touch.phase == TouchPhase.Ended && Travelled();
         }
         if (!tracking) return false;
         tracking = false;
-        return Finish();
+        return Travelled();
     }
 
-    bool Finish()
-    {
-        endPoint = last;
-        return (endPoint - startPoint).magnitude >= minimumDistance;
-    }
+    bool Travelled() { return (endPoint - startPoint).magnitude >= MinimumDistance; }
 }

@@ -1,11 +1,12 @@
-// Stand-in for uGUI's Graphic, MaskableGraphic, Image and Text (UnityEngine.UI): they hold colour, material, sprite and text; nothing is drawn.
+// Stand-in for uGUI's Graphic, Image and Text (UnityEngine.UI): they hold colour, material, sprite and text; nothing is drawn.
 using System;
 using System.Collections;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender, MaxUpdateValue }
+    // Named only by src/TMPro/ITextElement.cs; no member is used.
+    public enum CanvasUpdate { }
 
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
@@ -15,9 +16,9 @@ namespace UnityEngine.UI
         [NonSerialized] IEnumerator fade;
         static Material s_DefaultMaterial;
 
-        public virtual Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
+        public Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
 
-        public virtual Material material
+        public Material material
         {
             get
             {
@@ -30,6 +31,7 @@ namespace UnityEngine.UI
 
         public RectTransform rectTransform => transform as RectTransform;
 
+        // Marks the graphic for a redraw; only SVGImage draws anything.
         public virtual void SetVerticesDirty() { }
 
         // Fades color.a to alpha over duration seconds of scaled (or unscaled) time; at once when inactive.
@@ -53,20 +55,17 @@ namespace UnityEngine.UI
             fade = null;
         }
 
-        void SetAlpha(float a) { var c = color; c.a = a; color = c; }
+        internal void SetAlpha(float a) { var c = color; c.a = a; color = c; }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        [SerializeField] Sprite m_Sprite;
-        public Sprite sprite { get => m_Sprite; set { m_Sprite = value; SetVerticesDirty(); } }
+        public Sprite sprite;
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
-        public virtual string text { get => m_Text; set { m_Text = value ?? ""; SetVerticesDirty(); } }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 }

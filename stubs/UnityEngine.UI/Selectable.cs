@@ -23,16 +23,13 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public ColorBlock colors { get => m_Colors; set => m_Colors = value; }
+        public bool interactable = true;
+        public ColorBlock colors = ColorBlock.defaultColorBlock;
 
         // Active, enabled, interactable, and no enclosing CanvasGroup forbids interaction.
         internal bool Usable()
         {
-            if (!m_Interactable || !IsActive()) return false;
+            if (!interactable || !IsActive()) return false;
             for (var t = transform; t != null; t = t.parent)
                 foreach (var g in t.GetComponents<CanvasGroup>())
                 {
@@ -47,13 +44,12 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left || !Usable()) return;
-            m_OnClick.Invoke();
+            onClick.Invoke();
         }
     }
 
@@ -70,7 +66,7 @@ namespace UnityEngine.UI
             set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
         }
 
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left || !Usable()) return;
             isOn = !isOn;

@@ -75,13 +75,13 @@ namespace UnityEngine
                 if (!IsSerializableType(t, true)) continue;
                 if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
                 else if (IsList(t)) v = Activator.CreateInstance(t);
-                else if (typeof(UnityEventBase).IsAssignableFrom(t) && !t.IsAbstract) v = Activator.CreateInstance(t, true);
+                else if (typeof(UnityEventBase).IsAssignableFrom(t)) v = Activator.CreateInstance(t, true);
                 else if (IsSerializableClass(t)) { v = NewInstance(t); FillDefaults(v, depth + 1); }
                 if (v != null) f.SetValue(o, v);
             }
         }
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace)
+        internal static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -95,13 +95,7 @@ namespace UnityEngine
             GameObject clone = CloneTree(srcGo, map);
             clone.name = srcGo.name + "(Clone)";
             var ct = clone.tr;
-            if (parent != null)
-            {
-                ct.parentT = parent;
-                parent.children.Add(ct);
-                if (worldSpace) { ct.position = srcGo.tr.position; ct.rotation = srcGo.tr.rotation; }
-            }
-            else { ct.lpos = srcGo.tr.position; ct.lrot = srcGo.tr.rotation; ct.lscale = srcGo.tr.lossyScale; }
+            ct.lpos = srcGo.tr.position; ct.lrot = srcGo.tr.rotation; ct.lscale = srcGo.tr.lossyScale;
             foreach (var kv in map)
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map, 0);
             foreach (var kv in map)
@@ -153,7 +147,7 @@ namespace UnityEngine
                 if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && v is UnityEventBase ev)
                 {
                     var ne = f.GetValue(dst) as UnityEventBase ?? (UnityEventBase)Activator.CreateInstance(v.GetType(), true);
-                    ne.CopyPersistentFrom(ev, t => t is Object o && map.TryGetValue(o, out var m) ? m : t);
+                    ne.CopyPersistentFrom(ev, t => Remap(t, map));
                     f.SetValue(dst, ne);
                     continue;
                 }
@@ -163,10 +157,12 @@ namespace UnityEngine
             }
         }
 
+        static object Remap(object v, Dictionary<Object, Object> map) => v is Object o && map.TryGetValue(o, out var m) ? m : v;
+
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth, bool standIn)
         {
             if (v == null) return null;
-            if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            if (v is Object) return Remap(v, map);
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string) return v;
             if (t.IsValueType)
@@ -196,7 +192,7 @@ namespace UnityEngine
             if (v is UnityEventBase ev)
             {
                 var ne = (UnityEventBase)Activator.CreateInstance(t, true);
-                ne.CopyPersistentFrom(ev, x => x is Object xo && map.TryGetValue(xo, out var xm) ? xm : x);
+                ne.CopyPersistentFrom(ev, x => Remap(x, map));
                 return ne;
             }
             if (IsSerializableClass(t))

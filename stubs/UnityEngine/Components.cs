@@ -19,7 +19,7 @@ namespace UnityEngine
                 {
                     var c = (Camera)o;
                     if (!c.enabled) continue;
-                    if (c.gameObject.CompareTag("MainCamera")) return c;
+                    if (c.gameObject.tag == "MainCamera") return c;
                     if (first == null) first = c;
                 }
                 return first;
@@ -39,7 +39,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
@@ -57,10 +57,7 @@ namespace UnityEngine
         public bool ignoreParentGroups { get; set; }
     }
 
-    public struct AnimatorStateInfo
-    {
-        public string name { get; internal set; }
-    }
+    public struct AnimatorStateInfo { }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -74,7 +71,6 @@ namespace UnityEngine
         readonly List<(string state, StateMachineBehaviour b)> behaviours = new List<(string, StateMachineBehaviour)>();
         [NonSerialized] string state = "";
 
-        public string CurrentState => state;
         public void AddBehaviour(string stateName, StateMachineBehaviour b) => behaviours.Add((stateName, b));
         public T GetBehaviour<T>() where T : StateMachineBehaviour
         {
@@ -87,31 +83,25 @@ namespace UnityEngine
             string old = state;
             state = stateName;
             foreach (var e in behaviours.ToArray())
-                if (e.state == old) Call(() => e.b.OnStateExit(this, new AnimatorStateInfo { name = old }, 0));
+                if (e.state == old) Call(() => e.b.OnStateExit(this, default, 0));
             foreach (var e in behaviours.ToArray())
-                if (e.state == stateName) Call(() => e.b.OnStateEnter(this, new AnimatorStateInfo { name = stateName }, 0));
+                if (e.state == stateName) Call(() => e.b.OnStateEnter(this, default, 0));
         }
         static void Call(Action a) { try { a(); } catch (Exception ex) { Debug.LogException(ex); } }
     }
 
     public class AudioClip : Object
     {
-        public float length { get; set; } = 1f;
-        public AudioClip() { }
-        public AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
+        public float length { get; private set; } = 1f;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip(name, frequency > 0 ? (float)lengthSamples / frequency : 0f);
+            => new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
 
     // Prints "[Sound] <clip>" for each one-shot and keeps the clip names in Played.
     public class AudioSource : Behaviour
     {
         public static readonly List<string> Played = new List<string>();
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip)
         {
             string n = clip != null ? clip.name : "null";
             Played.Add(n);
@@ -119,22 +109,20 @@ namespace UnityEngine
         }
     }
 
-    // Alive for `duration` seconds (scaled time) after Play.
+    // Alive for one second (scaled time) after Play.
     public class ParticleSystem : Component
     {
-        public float duration { get; set; } = 1f;
+        const float Duration = 1f;
         [NonSerialized] float until = float.NegativeInfinity;
-        [NonSerialized] bool playing;
-        public bool isPlaying => playing && Time.time < until;
-        public void Play() { playing = true; until = Time.time + duration; }
-        public void Stop() { playing = false; until = Time.time; }
-        public bool IsAlive() => IsAlive(true);
+        public void Play() => until = Time.time + Duration;
+        public void Stop() => until = Time.time;
+        bool Playing => Time.time < until;
         public bool IsAlive(bool withChildren)
         {
-            if (playing && Time.time < until) return true;
+            if (Playing) return true;
             if (withChildren && gameObject != null)
                 foreach (var p in gameObject.GetComponentsInChildren<ParticleSystem>(true))
-                    if (p != this && p.playing && Time.time < p.until) return true;
+                    if (p != this && p.Playing) return true;
             return false;
         }
     }
@@ -150,7 +138,6 @@ namespace UnityEngine
             colors = new Dictionary<string, Color>(source.colors);
             floats = new Dictionary<string, float>(source.floats);
         }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : Color.clear;
         public void SetColor(string name, Color value) => colors[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
@@ -169,22 +156,15 @@ namespace UnityEngine
         public Material material { get; set; }
     }
 
-    public class Collider2D : Behaviour
-    {
-        public Vector2 offset { get; set; }
-        public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
-    }
-
-    public class BoxCollider2D : Collider2D
+    public class BoxCollider2D : Behaviour
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {
                 Vector3 s = transform.lossyScale;
-                Vector3 c = transform.position + Vector3.Scale(s, (Vector3)offset);
-                return new Bounds(c, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0f));
+                return new Bounds(transform.position, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0f));
             }
         }
     }
@@ -192,20 +172,17 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+        internal readonly Type type;
+        public RequireComponent(Type requiredComponent) { type = requiredComponent; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    public abstract class PropertyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
+    public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 }

@@ -6,26 +6,25 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
 
     public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
+    public sealed class WaitForFixedUpdate { }
 
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
+        readonly float waitTime;
         float until = -1f;
-        public float waitTime { get; set; }
         public WaitForSecondsRealtime(float time) { waitTime = time; }
         public override bool keepWaiting
         {
@@ -46,22 +45,20 @@ namespace UnityEngine
         public override bool keepWaiting => predicate();
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
-        internal string methodName;
         internal bool done;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         enum Wait { Frame, Seconds, EndOfFrame, Fixed, Custom, Routine, Async }
         Wait wait;
-        int frame;
+        int frame, frameYieldPhase;
         float deadline;
         object waitOn;
+        readonly List<Coroutine> waiters = new List<Coroutine>();
 
         internal Coroutine(MonoBehaviour owner, IEnumerator root) { this.owner = owner; this.root = root; stack.Push(root); }
-
-        readonly List<Coroutine> waiters = new List<Coroutine>();
 
         internal void Stop() { done = true; stack.Clear(); }
 
@@ -86,7 +83,6 @@ namespace UnityEngine
                 default: return phase == 2 && Satisfied();
             }
         }
-        int frameYieldPhase;
 
         bool Satisfied()
         {
@@ -136,7 +132,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal string scene;
         public bool isDone { get; internal set; }
@@ -156,13 +152,11 @@ namespace UnityEngine
     }
 
     // Reads a local file path or file:// URL at once.
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         public string text { get; }
-        public byte[] bytes { get; }
         public string error { get; }
-        public bool isDone => true;
-        public override bool keepWaiting => !isDone;
+        public override bool keepWaiting => false;
 
         public WWW(string url)
         {
@@ -172,9 +166,8 @@ namespace UnityEngine
                 path = path.Substring(7);
                 if (path.Length > 2 && path[0] == '/' && path[2] == ':') path = path.Substring(1);
             }
-            try { bytes = File.ReadAllBytes(path); text = System.Text.Encoding.UTF8.GetString(bytes); if (text.Length > 0 && text[0] == '\uFEFF') text = text.Substring(1); }
-            catch (Exception e) { error = e is FileNotFoundException || e is DirectoryNotFoundException ? "404 Not Found" : e.Message; text = ""; bytes = new byte[0]; }
+            try { text = System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(path)); if (text.Length > 0 && text[0] == '\uFEFF') text = text.Substring(1); }
+            catch (Exception e) { error = e is FileNotFoundException || e is DirectoryNotFoundException ? "404 Not Found" : e.Message; text = ""; }
         }
-        public void Dispose() { }
     }
 }

@@ -19,12 +19,10 @@ namespace UnityEngine
         internal static AsyncOperation pendingLoad;
         internal static int phase; // 0 idle, 1 fixed, 2 update, 3 end of frame
         static string activeScene = "";
-        static int sceneHandle;
 
         public static List<string> Exceptions { get; } = new List<string>();
         public static TextWriter Log = Console.Out;
         public static string ActiveScene => activeScene;
-        internal static int SceneHandle => sceneHandle;
 
         public static IEnumerable<GameObject> SceneRoots
         {
@@ -49,7 +47,7 @@ namespace UnityEngine
             AudioSource.Played.Clear();
             Application.OpenedUrls.Clear();
             Exceptions.Clear();
-            PlayerPrefs.Clear(false);
+            PlayerPrefs.Clear();
             EventSystems.EventSystem.ResetCurrent();
         }
 
@@ -70,7 +68,6 @@ namespace UnityEngine
             foreach (var g in objects.ToArray())
                 if (!g.destroyed && g.tr.parentT == null && !g.assetRoot && !g.ddol) DestroyNow(g);
             activeScene = name;
-            sceneHandle++;
             try { build(); } catch (Exception e) { Debug.LogException(e); }
         }
 
@@ -100,12 +97,10 @@ namespace UnityEngine
             phase = 2;
             foreach (var mb in behaviours.ToArray())
                 if (!mb.started && mb.awoken && mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) CallStart(mb);
-            foreach (var mb in behaviours.ToArray())
-                if (mb.started && mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Messages.Call(mb, "Update");
+            CallStarted("Update");
             RunCoroutines(2);
             pendingLoad?.Tick();
-            foreach (var mb in behaviours.ToArray())
-                if (mb.started && mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Messages.Call(mb, "LateUpdate");
+            CallStarted("LateUpdate");
             phase = 3;
             RunCoroutines(3);
             phase = 0;
@@ -121,6 +116,12 @@ namespace UnityEngine
                 pendingDestroy.RemoveAt(0);
                 if (!o.destroyed) DestroyNow(o);
             }
+        }
+
+        static void CallStarted(string msg)
+        {
+            foreach (var mb in behaviours.ToArray())
+                if (mb.started && mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Messages.Call(mb, msg);
         }
 
         static void CallStart(MonoBehaviour mb)
@@ -188,7 +189,7 @@ namespace UnityEngine
             foreach (var c in go.comps.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed)
                 {
-                    if (mb.enableSent) { mb.enableSent = false; Messages.Call(mb, "OnDisable"); }
+                    SendDisable(mb);
                     StopCoroutines(mb, _ => true);
                 }
             foreach (var ch in go.tr.children.ToArray()) if (ch.go.selfActive) Deactivate(ch.go);
@@ -198,7 +199,12 @@ namespace UnityEngine
         {
             if (!mb.go.activeInHierarchy) return;
             if (mb.enabled) AwakeAndEnable(mb);
-            else if (mb.enableSent) { mb.enableSent = false; Messages.Call(mb, "OnDisable"); }
+            else SendDisable(mb);
+        }
+
+        static void SendDisable(MonoBehaviour mb)
+        {
+            if (mb.enableSent) { mb.enableSent = false; Messages.Call(mb, "OnDisable"); }
         }
 
         internal static void RemoveRef<T>(List<T> l, T x) where T : class
@@ -247,7 +253,7 @@ namespace UnityEngine
                 c.dying = true;
                 if (c is MonoBehaviour mb)
                 {
-                    if (mb.enableSent) { mb.enableSent = false; Messages.Call(mb, "OnDisable"); }
+                    SendDisable(mb);
                     StopCoroutines(mb, _ => true);
                     if (mb.awoken) Messages.Call(mb, "OnDestroy");
                     RemoveRef(behaviours, mb);

@@ -36,9 +36,7 @@ namespace UnityEngine.Events
             foreach (var p in persistent.ToArray())
             {
                 if (p.target is Object o && o == null) continue;
-                var ps = p.method.GetParameters();
-                object[] a = p.args ?? (ps.Length == 0 ? null : eventArgs);
-                if (ps.Length == 0) a = null;
+                object[] a = p.method.GetParameters().Length == 0 ? null : p.args ?? eventArgs;
                 try { p.method.Invoke(p.method.IsStatic ? null : p.target, a); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
                 catch (Exception e) { Debug.LogException(e); }

@@ -60,9 +60,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Cloner.Instantiate(original, parent, instantiateInWorldSpace);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original);
     }
 
     public class ScriptableObject : Object
@@ -76,21 +74,14 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
         internal override string GetName() => go != null ? go.name : base.GetName();
         internal override void SetName(string value) { if (go != null) go.name = value; else base.SetName(value); }
 
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, parameter, options);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, null, options);
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => go.BroadcastMessage(methodName, parameter, options);
     }
 
     public class Behaviour : Component
@@ -115,20 +106,14 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started, enableSent;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Messages.Find(GetType(), methodName, value);
+            var m = Messages.Find(GetType(), methodName, null);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var e = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
-            if (e == null) return null;
-            var c = StartCoroutine(e);
-            if (c != null) c.methodName = methodName;
-            return c;
+            return m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null }) is IEnumerator e ? StartCoroutine(e) : null;
         }
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
     }
 
@@ -142,25 +127,18 @@ namespace UnityEngine
         string objTag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, (Type[])null) { }
         public GameObject(string name, params Type[] components)
+            : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
         {
-            this.name = name;
-            bool rect = components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0;
-            Attach(rect ? new RectTransform() : new Transform());
-            Engine.objects.Add(this);
-            if (components != null)
-                foreach (var t in components)
-                    if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(t);
+            foreach (var t in components)
+                if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(t);
         }
         internal GameObject(string name, Transform t) { this.name = name; Attach(t); Engine.objects.Add(this); }
 
         internal void Attach(Transform t) { t.go = this; tr = t; comps.Insert(0, t); }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public string tag { get => objTag; set => objTag = value ?? "Untagged"; }
-        public bool CompareTag(string t) => objTag == t;
         public bool activeSelf => selfActive;
         // Active in the scene: every ancestor active and not part of a prefab asset.
         public bool activeInHierarchy => ActiveChain && !IsAsset;
@@ -177,14 +155,13 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             if (type == typeof(RectTransform)) { if (!(tr is RectTransform)) tr.ToRect(); return tr; }
             if (type == typeof(Transform)) return null;
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("Cannot add component " + type.Name); return null; }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (r != null && GetComponent(r) == null && (!r.IsAbstract || r == typeof(RectTransform))) AddComponent(r);
+                if (GetComponent(rc.type) == null && (!rc.type.IsAbstract || rc.type == typeof(RectTransform))) AddComponent(rc.type);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             comps.Add(c);
@@ -202,7 +179,7 @@ namespace UnityEngine
             foreach (var c in comps) if (c is T t && !c.destroyed) return t;
             return default;
         }
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
@@ -232,33 +209,14 @@ namespace UnityEngine
             foreach (var ch in g.tr.children.ToArray()) if (Collect(ch.go, l, inactive, first) && first) return true;
             return false;
         }
-        public T GetComponentInParent<T>()
+        // Only DontRequireReceiver exists, so a message nobody receives is not reported.
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
-            for (var t = tr; t != null; t = t.parentT)
-                if (t.go.ActiveChain) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            Broadcast(this, methodName, parameter, ref any);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        static void Broadcast(GameObject g, string m, object p, ref bool any)
-        {
-            if (g.destroyed || !g.ActiveChain) return;
-            if (Messages.Send(g, m, p)) any = true;
-            foreach (var ch in g.tr.children.ToArray()) Broadcast(ch.go, m, p, ref any);
+            if (destroyed || !ActiveChain) return;
+            Messages.Send(this, methodName, parameter);
+            foreach (var ch in tr.children.ToArray()) ch.go.BroadcastMessage(methodName, parameter, options);
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 }

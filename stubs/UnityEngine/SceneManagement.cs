@@ -3,17 +3,13 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        internal Scene(string name, int handle) { this.name = name; this.handle = handle; }
+        internal Scene(string name) { this.name = name; }
         public string name { get; }
-        public int handle { get; }
-        public bool isLoaded => handle != 0;
-        public bool IsValid() => handle != 0;
     }
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene(Engine.ActiveScene, Engine.SceneHandle);
-        public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
+        public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
         // Progress reaches 0.9 on the next frame; the switch (destroying the roots not kept by
         // DontDestroyOnLoad and running the builder) happens on a later frame once allowSceneActivation is true.
         public static AsyncOperation LoadSceneAsync(string sceneName)

@@ -56,21 +56,20 @@ namespace UnityEngine
         public Vector3 localPosition { get => lpos; set => lpos = value; }
         public Quaternion localRotation { get => lrot; set => lrot = value; }
         public Vector3 localScale { get => lscale; set => lscale = value; }
-        public Vector3 localEulerAngles { get => lrot.eulerAngles; set => lrot = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles => lrot.eulerAngles;
         public Quaternion rotation
         {
             get => parentT != null ? parentT.rotation * lrot : lrot;
             set => lrot = parentT != null ? Quaternion.Inverse(parentT.rotation) * value : value;
         }
-        public Vector3 lossyScale => parentT != null ? Vector3.Scale(parentT.lossyScale, lscale) : lscale;
+        internal Vector3 lossyScale => parentT != null ? Vector3.Scale(parentT.lossyScale, lscale) : lscale;
         public Vector3 position
         {
             get => parentT != null ? parentT.TransformPoint(lpos) : lpos;
             set => lpos = parentT != null ? parentT.InverseTransformPoint(value) : value;
         }
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-        public Vector3 InverseTransformPoint(Vector3 w)
+        Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        internal Vector3 InverseTransformPoint(Vector3 w)
         {
             Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (w - position);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
@@ -79,7 +78,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 
         // Replaces this plain Transform by a RectTransform in place (as the engine does when a UI component is added).
-        internal RectTransform ToRect()
+        internal void ToRect()
         {
             var rt = new RectTransform { lpos = lpos, lrot = lrot, lscale = lscale, go = go, parentT = parentT };
             if (parentT != null) parentT.children[parentT.children.IndexOf(this)] = rt;
@@ -88,7 +87,6 @@ namespace UnityEngine
             go.comps[go.comps.IndexOf(this)] = rt;
             go.tr = rt;
             destroyed = true;
-            return rt;
         }
     }
 
