@@ -131,6 +131,19 @@ namespace Tests
         }
 
         [Fact]
+        public void StartingARoundClosesEveryOpenDialog()
+        {
+            var game = TestGame.StartAt("first-set-3");
+            game.Execute("tap MenuButton");
+            game.Execute("tap MenuHintMintButton");
+            Assert.True(DialogManager.Instance.IsOpen(DialogId.POPUP_MENU) && DialogManager.Instance.IsOpen(DialogId.HINT_MINT));
+            GameManager.Instance.OnLevelSelected(4);
+            game.Execute("wait 1");
+            Assert.DoesNotContain("[CloseButton]", game.LastScreen);
+            Assert.DoesNotContain("[SoundToggle]", game.LastScreen);
+        }
+
+        [Fact]
         public void AHeldTopLeftTouchOpensTheDeveloperMenuWhoseLevelSelectLoadsThatPuzzle()
         {
             var game = TestGame.Start("OSXEditor");

@@ -143,10 +143,9 @@ namespace evil.words.ui
         public void CloseAllDialogs()
         {
 
-            for (int i = 0; i < activeDialogs.Count; i++)
+            // Walked from the back, since Hide may raise OnClosed, which removes from this list.
+            for (int i = activeDialogs.Count - 1; i >= 0; i--)
             {
-                // Hide may raise OnClosed, which removes from this list while it is being walked,
-                // so some dialogs may be skipped; Clear empties the list either way.
                 activeDialogs[i].Hide();
             }
 
