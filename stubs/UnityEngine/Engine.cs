@@ -43,7 +43,7 @@ namespace UnityEngine
             scenes.Clear(); pendingLoad = null; activeScene = ""; phase = 0;
             Time.ResetClock();
             Input.ResetInput();
-            Random.InitState(0);
+            Random.InitState(System.Random.Shared.Next());
             AudioSource.Played.Clear();
             Application.OpenedUrls.Clear();
             Exceptions.Clear();
