@@ -41,6 +41,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AYesToTheMapsAllCompletePushAskGrantsTheIOSRewardOnce()
+        {
+            var game = TestGame.StartAt(p => p == LevelDataManager.Instance.Puzzles.Last(), "IPhonePlayer");
+            game.Win();
+            Assert.Contains(LocaleManager.GetLocalizedString(LocaleKeys.ALL_COMPLETE_ASK_PUSH), game.Execute("tap NextButton"));
+            int hints = Hints();
+
+            game.Execute("tap RightButton");
+            Assert.Equal(hints + 3, Hints());
+            Assert.Single(FlurryAnalytics.Calls, c => c.Contains("PUSH_PERMISSIONS_ACCEPTED {PUSH_PERMISSIONS_ACCEPTED=True}"));
+        }
+
+        [Fact]
         public void FlurryKeepsOnlyWhitelistedParametersFromTenOn()
         {
             var flurry = new FlurryService("ios", "android") { propertiesWhitelist = new List<string> { "puzzle_id" } };

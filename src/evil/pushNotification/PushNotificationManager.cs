@@ -337,6 +337,9 @@ namespace evil.pushNotification
             { 
                 return;
             }
+
+            // Saved here, wherever the ask was answered, so a repeated or later registration stops above.
+            PlayerSaveManager.Instance.DoSaveData(PlayerSaveProperty.push_notification_id, service.userIdentifier);
             
             if (OnRegistered != null)
                 OnRegistered();

@@ -48,7 +48,7 @@ namespace evil.pushNotification.service
             };
 
             // The delegate and the direct IdsAvailable call both route to OnIdsAvailable, so it
-            // may run more than once and raise OnRegistered each time.
+            // may run more than once; PushNotificationManager rewards only the first.
             OneSignal.idsAvailableDelegate += OnIdsAvailable;
 
             OneSignal.StartInit(appId, googleProjectNumber)
