@@ -212,11 +212,11 @@ namespace UnityEngine
         public int top { get; set; }
     }
 
-    // Seeded anew on each launch (and each Engine.Reset), as the engine does; InitState sets a known seed.
+    // Seeded anew on each launch (and each Engine.Reset), as the engine does.
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        internal static void InitState(int seed) { rng = new System.Random(seed); }
         public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
