@@ -30,6 +30,8 @@ namespace Tests
             Assert.Contains("[UnityAnalytics] CustomEvent PUZZLE_COMPLETE {puzzle_id=" + Pools.PushAskAfter, game.Log());
 
             game.Execute("tap RightButton");
+            // Only the round's dialog manager answers the ask, not the lobby's that the load destroyed.
+            Assert.Single(FlurryAnalytics.Calls, c => c.Contains("AUTO_DIALOG"));
             Assert.True(Saved<bool>(PlayerSaveProperty.accept_push));
             Assert.Equal(OneSignal.StandInPlayerId, Saved<string>(PlayerSaveProperty.push_notification_id));
             Assert.Equal(Saved<string>(PlayerSaveProperty.user_id), OneSignal.Tags["userid"]);

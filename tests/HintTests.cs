@@ -71,5 +71,22 @@ namespace Tests
             game.Advance(interval - 60);
             Assert.DoesNotContain(L(LocaleKeys.DAILY_FREE_HINT_ARRIVE), game.ScreenText());
         }
+
+        [Fact]
+        public void ANewDailyHintManagerGrantsTheClaimOnce()
+        {
+            var game = TestGame.Start();
+            game.Execute("tap Play");
+            UnityEngine.Object.DestroyImmediate(DailyHintManager.Instance.gameObject);
+            new UnityEngine.GameObject("DailyHintManager").AddComponent<DailyHintManager>();
+            game.Execute("wait 1");
+            int hints = Hints();
+
+            game.Advance(DailyHintManager.Instance.DailyHintsIntervalHours * 3600 - 60);
+            game.Execute("wait 120");
+            game.Execute("tap LeftButton");
+
+            Assert.Equal(hints + 1, Hints());
+        }
     }
 }

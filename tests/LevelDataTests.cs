@@ -25,6 +25,12 @@ namespace Tests
             Assert.Same(data.Puzzles[10], data.LevelPacks[1][0]);
             Assert.NotNull(data.Puzzles[0].AnswerOrder);
             Assert.Contains(data.Puzzles, p => p.TimeDuration > 0);
+
+            // A manager placed in a later scene gives way to the loaded one.
+            var placed = new GameObject("LevelDataManager").AddComponent<LevelDataManager>();
+            Engine.Step();
+            Assert.Same(data, LevelDataManager.Instance);
+            Assert.True(placed == null);
         }
     }
 }

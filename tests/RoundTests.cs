@@ -48,10 +48,11 @@ namespace Tests
         }
 
         [Fact]
-        public void AReplayedPuzzleNeedsBothWordsAgain()
+        public void AReplayedPuzzleNeedsBothWordsAgainAndCountsOnce()
         {
             var game = TestGame.StartAt(2);
             WordPuzzle puzzle = GameManager.Instance.CurrentPuzzle;
+            PlayerSaveManager.Instance.DoSaveData(PlayerSaveProperty.puzzles_completed, 2);
             game.Win();
             GameManager.Instance.OnLevelSelected(2);
             game.Settle();
@@ -60,6 +61,21 @@ namespace Tests
 
             Assert.Equal("", GameManager.Instance.SecondWordDropZone.CurrentPhrase);
             Assert.DoesNotContain("[NextButton]", game.LastScreen);
+
+            PlayWords(game, puzzle, puzzle.Answers[1].text);
+            Assert.Contains("[NextButton]", game.LastScreen);
+            Assert.Equal(3, PlayerSaveManager.Instance.GetSaveProperty<int>(PlayerSaveProperty.puzzles_completed));
+        }
+
+        [Fact]
+        public void ATileGivenNewLettersKeepsNoneOfItsOldBlocks()
+        {
+            TestGame.StartAt(2);
+            LetterTile tile = Object.FindObjectsOfType<LetterTile>().First(t => t.Text.Length == 2);
+
+            tile.Text = "PIG";
+
+            Assert.Equal(5, tile.transform.childCount);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using evil.words;
 using evil.words.models;
 using evil.words.ui;
@@ -35,6 +36,9 @@ namespace Tests
             game.Execute("wait 2");
             Assert.Equal(1, hintGroup.alpha);
             Assert.DoesNotContain("Exception", game.Log());
+            // The finished guide no longer listens for scene loads.
+            var onLoadScene = (System.Delegate)typeof(evil.TransitionManager).GetField("OnLoadScene", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(onLoadScene?.GetInvocationList() ?? new System.Delegate[0], d => d.Target is FTUELessonGuide);
         }
 
         [Fact]

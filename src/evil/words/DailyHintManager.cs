@@ -49,6 +49,11 @@ namespace evil.words
             }
         }
 
+        void OnDestroy()
+        {
+            SystemAlertScreen.OnSystemAlertClosed -= OnSystemAlertClosed;
+        }
+
         IEnumerator Start()
         {
 
@@ -248,6 +253,7 @@ namespace evil.words
 
         private void OnLocalNotificationIdLoaded(int notifId)
         {
+            AndroidNotificationManager.Instance.OnNotificationIdLoaded -= OnLocalNotificationIdLoaded;
             Debug.Log("Launch notification id: " + notifId);
             // -1 means the app was not launched from a notification.
             if (notifId != -1)

@@ -62,6 +62,7 @@ namespace evil.words {
         private void OnDestroy() {
             Cleanup();
             UnsetDelegates();
+            TransitionManager.OnLoadScene -= OnLoadScene;
         }
 
         /// <summary>

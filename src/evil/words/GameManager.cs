@@ -562,8 +562,8 @@ namespace evil.words
 			currentPuzzleIndex = nextPuzzleIndex;
 
 			// Increments the completion count only when it is below the 1-based position of the
-			// next puzzle, so replaying earlier levels does not raise it.
-			if(puzzlesCompleted < currentPuzzleIndex + 1) {
+			// puzzle just won, so replaying completed levels does not raise it.
+			if(puzzlesCompleted < wordPuzzles.IndexOf(CurrentPuzzle) + 1) {
 				puzzlesCompleted = saveManager.AddPropertyValue(PlayerSaveProperty.puzzles_completed, 1);
 			}
 

@@ -34,6 +34,7 @@ namespace evil.words {
         public void OnDestroy() {
             TimedLevelManager.OnTimedLevelInit -= this.OnTimedLevelInit;
             TimedLevelManager.OnTimedLevelComplete -= this.OnTimedLevelComplete;
+            Destroy(this.GradientMaterial);
         }
 
         public void SetTop(Color newColor) {

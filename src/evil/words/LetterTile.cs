@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
@@ -106,7 +107,8 @@ namespace evil.words{
                 return _text;
             }
             set{
-                foreach(Transform child in transform){
+                // Walks a copy, since each despawn moves a child out from under this transform.
+                foreach(Transform child in transform.Cast<Transform>().ToList()){
                     if (child.gameObject.activeSelf){
                         GameManager.PrefabPool.Despawn(child, GameManager.PrefabPool.transform);
                     }

@@ -155,7 +155,7 @@ namespace evil.words
         
         private void Awake()
         {
-            if (Instance != null)
+            if (_instance == null || _instance == this)
             {
                 Instance = this;
                 DontDestroyOnLoad(gameObject);

@@ -111,8 +111,14 @@ namespace evil.words
             {
                 BinaryFormatter bf = new BinaryFormatter();
                 FileStream file = File.Open(Application.persistentDataPath + "/player_data.ew", FileMode.Open);
-                saveData = bf.Deserialize(file) as PlayerSaveData;
-                file.Close();
+                try
+                {
+                    saveData = bf.Deserialize(file) as PlayerSaveData;
+                }
+                finally
+                {
+                    file.Close();
+                }
             }
 
             return saveData;

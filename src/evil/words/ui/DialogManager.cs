@@ -339,10 +339,13 @@ namespace evil.words.ui
 
 
                 // With no handler consuming Back, the app moves to the background instead of
-                // quitting; this uses Android's Java classes and is not guarded by platform.
-                AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-                jo.Call<bool>("moveTaskToBack", true);
+                // quitting; this uses Android's Java classes, so it runs on Android only.
+                if (EvilPlatform.isAndroid)
+                {
+                    AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                    AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                    jo.Call<bool>("moveTaskToBack", true);
+                }
             }
         }
         #region SYSTEM ALERT
