@@ -128,6 +128,25 @@ namespace Tests
         }
 
         [Fact]
+        public void RandomMoveWandersWithinItsRadiusOfItsHomeInItsParent()
+        {
+            NewCamera();
+            var parent = new GameObject("Parent");
+            parent.transform.position = new Vector3(100, 50, 0);
+            parent.transform.localScale = new Vector3(2, 2, 1);
+            var bat = new GameObject("Bat");
+            bat.transform.SetParent(parent.transform, false);
+            bat.transform.localPosition = new Vector3(3, 4, 0);
+            var move = bat.AddComponent<evil.words.overworld.RandomMove>();
+
+            for (int k = 0; k < 20; k++)
+            {
+                Engine.Step(Engine.FrameRate / 4);
+                Assert.InRange(Vector3.Distance(new Vector3(3, 4, 0), bat.transform.localPosition), 0f, move.MoveRadius + 0.001f);
+            }
+        }
+
+        [Fact]
         public void SVGFrameColorsEnablesOnlyTheCurrentFramesColours()
         {
             NewCamera();

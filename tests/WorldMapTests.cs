@@ -71,6 +71,48 @@ namespace Tests
             Assert.Same(Node(1), Player.parentNode);
         }
 
+        // Counts the arrivals the marker's teleport announces on the node it sits on.
+        class ArrivalProbe : MonoBehaviour
+        {
+            public int Arrivals;
+            public void UserEnter() { Arrivals++; }
+        }
+
+        [Fact]
+        public void ANewPlayerArrivesAtTheStartNodeThenWalksToTheFirstLevel()
+        {
+            var game = TestGame.Start();
+            string scene = LevelDataManager.WorldScenes[Worlds.Graveyard];
+            ArrivalProbe probe = null;
+            Engine.RegisterScene(scene, () =>
+            {
+                Persistent.Ensure();
+                World.Build(scene);
+                probe = Object.FindObjectsOfType<Node>().Single(n => n.name == "Start-Node").gameObject.AddComponent<ArrivalProbe>();
+            });
+
+            OverworldManager.LoadWorldScene(scene);
+            game.Execute("wait 3");
+
+            Assert.Equal(1, probe.Arrivals);
+            Assert.Same(Node(0), Player.parentNode);
+        }
+
+        [Fact]
+        public void TheMarkerBobsFromTheSameHeightAfterEachWalk()
+        {
+            var game = OpenMap(30);
+            // The host builds the marker at its player's centre, the foot of its bob.
+            Transform marker = LevelNodePlayer.Instance.MarkerTransform;
+
+            foreach (string node in new[] { "Level-1", "Level-3", "Start-Node", "Level-2" })
+            {
+                game.Execute("tap " + node);
+                game.Advance(0.3);
+                Assert.InRange(marker.localPosition.y, -0.001f, 0.201f);
+            }
+        }
+
         [Fact]
         public void NodeStatesFollowTheProgress()
         {

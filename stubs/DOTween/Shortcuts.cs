@@ -84,7 +84,7 @@ namespace DG.Tweening
         public static T Pause<T>(this T t) where T : Tween { t.isPlaying = false; return t; }
         public static T Play<T>(this T t) where T : Tween { if (t.active && !t.isComplete) t.isPlaying = true; return t; }
         public static void Restart(this Tween t, bool includeDelay) { if (!t.active) return; t.Rewind(includeDelay); t.isPlaying = true; }
-        public static void Rewind(this Tween t, bool includeDelay) { t.Rewind(includeDelay); }
+        public static void Rewind(this Tween t, bool includeDelay = true) { t.Rewind(includeDelay); }
         public static CustomYieldInstruction WaitForCompletion(this Tween t) { return new TweenWait(t); }
     }
 

@@ -246,7 +246,7 @@ namespace evil.words.overworld
 
             s_yTranslate_ui.Append(
                 //DOWN
-                rt.DOLocalMoveY(rt.anchoredPosition.y, 0.2f).SetEase(Ease.InSine)
+                rt.DOAnchorPosY(rt.anchoredPosition.y, 0.2f).SetEase(Ease.InSine)
             );
 
             // Sets PersistentState again after the animation.

@@ -108,7 +108,7 @@ namespace evil.words.overworld
             if (OnPlayerTeleport != null) OnPlayerTeleport.Invoke(this);
 
             // Lets components on the node, such as a transitioner, react to the arrival.
-            currentLevel.BroadcastMessage("UserEnter", NodeUserObject.gameObject, SendMessageOptions.DontRequireReceiver);
+            start.BroadcastMessage("UserEnter", NodeUserObject.gameObject, SendMessageOptions.DontRequireReceiver);
 
             // Calling this by hand raises the move-end event so nodes take their states from the
             // teleport position.
@@ -201,6 +201,8 @@ namespace evil.words.overworld
         /// </summary>
         void CreateUpDownAnimation() {
             if ( moveUpDown != null ) { 
+                // Rewound first, so a bob stopped partway up starts the new one from the base.
+                moveUpDown.Rewind();
                 moveUpDown.Kill( false ); 
                 moveUpDown = null; 
             }

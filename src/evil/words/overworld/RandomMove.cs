@@ -44,7 +44,7 @@ namespace evil.words.overworld {
             }
             // Duration is distance divided by a random speed, so the pace varies from move to
             // move.
-            transf.DOMove(targetPosition, distance / speed).SetEase(Ease.InOutQuad).OnComplete(delegate
+            transf.DOLocalMove(targetPosition, distance / speed).SetEase(Ease.InOutQuad).OnComplete(delegate
                 {
                     Move();
                 });
