@@ -22,8 +22,8 @@ public class BugHeadTwitch : MonoBehaviour {
         float duration;
         float randomRotation = Random.Range(-40, 40);
         Vector3 pos = myTransform.localRotation.eulerAngles;
-        // Euler angles come back as 0..360, so a read of 350 plus any offset clamps to 20, a swing
-        // through most of a turn.
+        // Euler angles come back as 0..360, so a read of 350 is taken as -10 before the clamp.
+        if (pos.z > 180) pos.z -= 360;
         float newRotationZ = Mathf.Clamp(pos.z + randomRotation, -20, 20);
         // Duration is 1/200 second per degree, capped at 0.1s: a 10 degree turn takes 0.05s.
         duration = Mathf.Abs((newRotationZ - pos.z)/200f);

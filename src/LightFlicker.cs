@@ -39,13 +39,15 @@ public class LightFlicker : MonoBehaviour
 		var brightDuration = UnityEngine.Random.Range(changeDurationMin, changeDurationMax);
 		var brightAlpha = UnityEngine.Random.Range(brightAlphaMin, brightAlphaMax);
 		var dimAlpha = UnityEngine.Random.Range(dimAlphaMin, dimAlphaMax);
+		var brightScale = UnityEngine.Random.Range(brightScaleMin, brightScaleMax);
+		var dimScale = UnityEngine.Random.Range(dimScaleMin, dimScaleMax);
 		var flickerInterval = UnityEngine.Random.Range(flickerIntervalMin, flickerIntervalMax);
 		var createTween = true;
 		// Only the first image's tween restarts the cycle; the others run once per cycle so that
 		// Start is not re-entered once per image.
 		foreach(var image in images)
 		{
-			Flicker(image, dimDuration, brightDuration, brightAlpha, dimAlpha, 1, 1, flickerInterval, createTween);
+			Flicker(image, dimDuration, brightDuration, brightAlpha, dimAlpha, brightScale, dimScale, flickerInterval, createTween);
 			createTween = false;
 		}
 	}

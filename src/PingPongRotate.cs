@@ -17,8 +17,8 @@ public class PingPongRotate : MonoBehaviour
 	{
 		// Stops earlier tweens so repeated calls don't stack.
 		DOTween.Kill (myTransform, false);
-		// Degrees over Speed: 10 at 180 gives about 0.056 seconds.
+		// Degrees over Speed: 10 at 180 gives about 0.056 seconds for each of the RepeatCount loops.
 		float durationValue = Quaternion.Angle (myTransform.localRotation, Quaternion.Euler (TargetAngles)) / Speed;
-		myTransform.DOLocalRotate (TargetAngles, durationValue * RepeatCount, RotateMode.Fast).SetEase (Ease.InOutQuad).SetLoops (RepeatCount, LoopType.Yoyo);
+		myTransform.DOLocalRotate (TargetAngles, durationValue, RotateMode.Fast).SetEase (Ease.InOutQuad).SetLoops (RepeatCount, LoopType.Yoyo);
 	}
 }

@@ -16,9 +16,10 @@ public class SVGLayerColors : SVGModifier
 
 	protected override void PrepareForRendering(SVGLayer[] layers, SVGAsset svgAsset, bool force)
 	{
-		if(layers == null) return;
+		if(layers == null || layerColors == null) return;
 		
-		var layerCount = layers.Length;
+		// Layers past the last colour keep their own colours.
+		var layerCount = Mathf.Min(layers.Length, layerColors.Length);
 		if(!useSelection)
 		{
 			for(int i = 0; i < layerCount; i++)

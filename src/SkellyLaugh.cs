@@ -18,6 +18,8 @@ public class SkellyLaugh : MonoBehaviour
         if(b) b.endY = bobblingY;
         // Reused every loop, so repeatTime changes take effect only on the next Laugh.
         this.laughWaitSeconds = new WaitForSeconds(this.repeatTime);
+        // A laugh already running is stopped, so StopLaugh can always end the one left.
+        if(this.coroutine != null) StopCoroutine(this.coroutine);
         this.coroutine = StartCoroutine(WaitAndLaugh());
     }
 

@@ -146,6 +146,44 @@ namespace Tests
             }
         }
 
+        static float Turn(float from, float to) => ((to - from) % 360 + 540) % 360 - 180;
+
+        [Fact]
+        public void BugHeadTwitchTurnsAHeadTiltedLeftWithinItsRange()
+        {
+            NewCamera();
+            var head = new GameObject("Head");
+            head.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -20));
+            head.AddComponent<BugHeadTwitch>();
+            float z = head.transform.localEulerAngles.z, last;
+
+            // The first turn (a right turn of at most 39 degrees) runs to its end.
+            for (int i = 0; i < 60 * Engine.FrameRate && Mathf.Abs(Turn(z, head.transform.localEulerAngles.z)) < 0.01f; i++) Engine.Step();
+            do { last = head.transform.localEulerAngles.z; Engine.Step(); } while (Mathf.Abs(last - head.transform.localEulerAngles.z) > 0.0001f);
+
+            Assert.True(Mathf.Abs(Turn(last, 20)) > 0.5f, "ended at " + last);
+        }
+
+        [Fact]
+        public void SVGLayerColorsLeavesLayersPastItsColoursAsTheyAre()
+        {
+            NewCamera();
+            var log = new System.IO.StringWriter();
+            Engine.Log = log;
+            var asset = ScriptableObject.CreateInstance<SVGAsset>();
+            asset.layers = new[] { new SVGLayer { shapes = new SVGShape[1] }, new SVGLayer { shapes = new SVGShape[1] } };
+            var chip = new GameObject("Chip");
+            chip.AddComponent<SVGImage>().vectorGraphics = asset;
+            var colors = chip.AddComponent<SVGLayerColors>();
+
+            colors.layerColors = new[] { new Color(1, 0, 0, 1) };
+            Engine.Step();
+            colors.layerColors = null;
+            Engine.Step();
+
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+
         [Fact]
         public void SVGFrameColorsEnablesOnlyTheCurrentFramesColours()
         {

@@ -17,5 +17,15 @@ namespace Tests
             Assert.Contains(LevelDataManager.Instance.Puzzles[0].Question.text, screen);
             Assert.Contains("First word here", screen);
         }
+
+        [Fact]
+        public void AFaderPlacedInTheLobbyLivesThroughItsLoad()
+        {
+            var game = TestGame.Start();
+            new UnityEngine.GameObject("TransitionManager").AddComponent<evil.TransitionManager>();
+
+            Assert.StartsWith("== game-scene ==", game.Execute("tap Play"));
+            Assert.False(evil.TransitionManager.IsInTransition);
+        }
     }
 }

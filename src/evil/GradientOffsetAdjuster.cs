@@ -16,6 +16,10 @@ namespace evil {
             background.material = this.GradientMaterial;
         }
 
+        public void OnDestroy() {
+            Destroy(this.GradientMaterial);
+        }
+
         /// <summary>
         /// Requires the shader to expose _Offset, _Color_One and _Color_Two; a missing property
         /// reads as zero or black.

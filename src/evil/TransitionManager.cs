@@ -108,6 +108,7 @@ namespace evil {
 					}
 					else {
 						_instance = test;
+						DontDestroyOnLoad(test.gameObject);
 					}
 				}
 				
