@@ -88,5 +88,22 @@ namespace Tests
 
             Assert.Equal(hints + 1, Hints());
         }
+
+        [Fact]
+        public void ADoubleTapOnTheDailyClaimGrantsOneHint()
+        {
+            var game = TestGame.Start();
+            game.Execute("tap Play");
+            int hints = Hints();
+
+            game.Advance(DailyHintManager.Instance.DailyHintsIntervalHours * 3600 - 60);
+            game.Execute("wait 120");
+            var claim = game.Find("LeftButton");
+            game.Tap(claim);
+            game.Tap(claim);
+            game.Execute("wait 1");
+
+            Assert.Equal(hints + 1, Hints());
+        }
     }
 }

@@ -49,5 +49,27 @@ namespace Tests
             Assert.Equal(hints, Hints());
             Assert.Contains(LocaleManager.GetLocalizedString(LocaleKeys.BUMMER), screen);
         }
+
+        [Fact]
+        public void ADailyHintClosedWithBackIsGrantedAndTheClockGoesOn()
+        {
+            var game = StartAt(p => p.TimeDuration > 0);
+            // The daily hint comes due a few seconds after the next launch.
+            double hours = DailyHintManager.Instance.DailyHintsIntervalHours;
+            PlayerSaveManager.Instance.DoSaveData(PlayerSaveProperty.last_daily_hints, System.DateTime.Now.AddHours(-hours).AddSeconds(10).ToBinary());
+            game.Quit();
+            game = Start(dataDir: game.DataDir);
+            game.Execute("tap Play");
+            int hints = Hints();
+
+            Assert.Contains(LocaleManager.GetLocalizedString(LocaleKeys.DAILY_FREE_HINT_ARRIVE), game.Execute("wait 10"));
+            Assert.True(TimedLevelManager.Instance.Paused);
+            game.Execute("back");
+            float time = TimedLevelManager.Instance.currentTime;
+            game.Execute("wait 5");
+
+            Assert.Equal(hints + 1, Hints());
+            Assert.True(TimedLevelManager.Instance.currentTime < time);
+        }
     }
 }

@@ -65,5 +65,26 @@ namespace Tests
             Assert.Equal(new[] { order[0], order[1] }, first.Tiles.Select(t => t.Text));
             Assert.False(Tile(order[1]).TouchEnabled);
         }
+
+        [Fact]
+        public void TheLastTilePlacedWhileTheHandAppearsEndsTheLesson()
+        {
+            var game = TestGame.StartAt("first-set-2");
+            string[] order = GameManager.Instance.CurrentPuzzle.AnswerOrder;
+            foreach (var step in order.Take(3)) game.Execute("tap " + step);
+
+            // Two wrong drops of the last tile bring the hand back; the right one lands while it appears.
+            game.Execute("tap FirstWordDropZone");
+            game.Execute("tap " + order[3]);
+            game.Execute("tap FirstWordDropZone");
+            game.Tap(game.Find(order[3]));
+            game.Step(15);
+            game.Tap(game.Find(order[3]));
+            string screen = game.Execute("wait 2");
+
+            Assert.Contains("[NextButton]", screen);
+            Assert.DoesNotContain("Pointer", screen);
+            Assert.DoesNotContain("Exception", game.Log());
+        }
     }
 }

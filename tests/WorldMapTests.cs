@@ -59,6 +59,18 @@ namespace Tests
         }
 
         [Fact]
+        public void APuzzleEnteredFromTheMapShowsTheSamePackProgressAsFromTheLobby()
+        {
+            var game = TestGame.StartAt(12);
+            int fill = GameManager.Instance.CurrentLevelCounter.LevelCircle.fillPercent;
+            Assert.StartsWith("== Graveyard-World ==", game.Execute("back"));
+            game.Execute("wait 3");
+
+            Assert.Contains(Data.Puzzles[12].Question.text, game.Execute("tap Start-Level"));
+            Assert.Equal(fill, GameManager.Instance.CurrentLevelCounter.LevelCircle.fillPercent);
+        }
+
+        [Fact]
         public void ANodeAheadOfTheProgressCannotBeWalkedToOneBehindCan()
         {
             var game = OpenMap(30);

@@ -242,7 +242,7 @@ namespace evil.words {
                 // Replays until the player acts, a wrong-tile count triggers, or the step
                 // advances.
                 while(seq.IsPlaying() && ShouldShowLesson()) {
-                    if(step != Lesson.CurrentStep) {
+                    if(Lesson.AllStepsComplete() || step != Lesson.CurrentStep) {
                         break;
                     }
                     yield return null;

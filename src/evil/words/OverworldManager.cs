@@ -64,7 +64,7 @@ namespace evil.words
             if (levelPack != null)
             {
                 GameManager.FinalLevelPuzzleIndex = OnLevelIndexRequested(levelPack.Last().Id);
-                GameManager.StartLevelPuzzleIndex = OnLevelIndexRequested(levelId);
+                GameManager.StartLevelPuzzleIndex = OnLevelIndexRequested(levelPack[0].Id);
                 TransitionManager.LoadSceneWithFade("game-scene", Color.black);
             }
         }

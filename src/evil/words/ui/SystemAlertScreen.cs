@@ -108,6 +108,10 @@ public class SystemAlertScreen : Dialog
 
     public void OnButtonClick(bool isConfirm)
     {
+        // A second tap while the alert closes is ignored, so listeners hear each alert close once.
+        if(CurrentState == DialogState.BUSY)
+            return;
+
         if(OnSystemAlertClosed != null)
         {
             // Listeners get the tag, whether the confirm button was pressed, and the UserData from
@@ -116,6 +120,15 @@ public class SystemAlertScreen : Dialog
         }
 
         Hide();
+    }
+
+    /// <summary>
+    /// Back closes the alert as the left button does, so listeners hear it close.
+    /// </summary>
+    public override bool OnBack()
+    {
+        OnButtonClick(false);
+        return true;
     }
 
     private void SetText(LocaleKeys title, LocaleKeys body)
