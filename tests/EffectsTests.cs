@@ -168,8 +168,6 @@ namespace Tests
         public void SVGLayerColorsLeavesLayersPastItsColoursAsTheyAre()
         {
             NewCamera();
-            var log = new System.IO.StringWriter();
-            Engine.Log = log;
             var asset = ScriptableObject.CreateInstance<SVGAsset>();
             asset.layers = new[] { new SVGLayer { shapes = new SVGShape[1] }, new SVGLayer { shapes = new SVGShape[1] } };
             var chip = new GameObject("Chip");
@@ -181,7 +179,7 @@ namespace Tests
             colors.layerColors = null;
             Engine.Step();
 
-            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
