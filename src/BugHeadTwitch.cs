@@ -21,17 +21,17 @@ public class BugHeadTwitch : MonoBehaviour {
     void TweenRotate () {
         float duration;
         float randomRotation = Random.Range(-40, 40);
-        Vector3 pos = myTransform.localRotation.eulerAngles;
+        Vector3 eulerAngles = myTransform.localRotation.eulerAngles;
         // Euler angles come back as 0..360, so a read of 350 is taken as -10 before the clamp.
-        if (pos.z > 180) pos.z -= 360;
-        float newRotationZ = Mathf.Clamp(pos.z + randomRotation, -20, 20);
+        if (eulerAngles.z > 180) eulerAngles.z -= 360;
+        float newRotationZ = Mathf.Clamp(eulerAngles.z + randomRotation, -20, 20);
         // Duration is 1/200 second per degree, capped at 0.1s: a 10 degree turn takes 0.05s.
-        duration = Mathf.Abs((newRotationZ - pos.z)/200f);
+        duration = Mathf.Abs((newRotationZ - eulerAngles.z)/200f);
         if (duration > 0.1f) {
             duration = 0.1f;
         }
-        pos.z = newRotationZ;
-        myTransform.DOLocalRotate( pos, duration ).SetDelay( Random.Range(0.1f, 2f) ).SetEase( Ease.OutQuad ).OnComplete(() => {
+        eulerAngles.z = newRotationZ;
+        myTransform.DOLocalRotate( eulerAngles, duration ).SetDelay( Random.Range(0.1f, 2f) ).SetEase( Ease.OutQuad ).OnComplete(() => {
             TweenRotate();
         });
     }

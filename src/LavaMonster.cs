@@ -15,7 +15,7 @@ public class LavaMonster : MonoBehaviour
     {
         // Integer overload of Random.Range, so the step is a whole number from -90 to -179 degrees
         // (max is exclusive).
-        float myFloat = Random.Range(-90, -180);
+        float rotationStep = Random.Range(-90, -180);
         
         // Duration is about a 1/18 of the step: a -126 degree step at factor 1 lasts 7 seconds.
         Monster.DORotate(
@@ -23,9 +23,9 @@ public class LavaMonster : MonoBehaviour
                 (
                     0,
                     0,
-                    Monster.localRotation.eulerAngles.z + myFloat
+                    Monster.localRotation.eulerAngles.z + rotationStep
                 ),
-                (myFloat / (Random.Range(0.8f, 1.2f) * -18f)), RotateMode.FastBeyond360
+                (rotationStep / (Random.Range(0.8f, 1.2f) * -18f)), RotateMode.FastBeyond360
             )
             .SetEase(Ease.InOutQuad)
             .OnComplete(() =>

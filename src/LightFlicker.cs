@@ -35,8 +35,8 @@ public class LightFlicker : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		var dimDuration = UnityEngine.Random.Range(changeDurationMin, changeDurationMax);
 		var brightDuration = UnityEngine.Random.Range(changeDurationMin, changeDurationMax);
+		var dimDuration = UnityEngine.Random.Range(changeDurationMin, changeDurationMax);
 		var brightAlpha = UnityEngine.Random.Range(brightAlphaMin, brightAlphaMax);
 		var dimAlpha = UnityEngine.Random.Range(dimAlphaMin, dimAlphaMax);
 		var brightScale = UnityEngine.Random.Range(brightScaleMin, brightScaleMax);
@@ -47,7 +47,7 @@ public class LightFlicker : MonoBehaviour
 		// Start is not re-entered once per image.
 		foreach(var image in images)
 		{
-			Flicker(image, dimDuration, brightDuration, brightAlpha, dimAlpha, brightScale, dimScale, flickerInterval, createTween);
+			Flicker(image, brightDuration, dimDuration, brightAlpha, dimAlpha, brightScale, dimScale, flickerInterval, createTween);
 			createTween = false;
 		}
 	}

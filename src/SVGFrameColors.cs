@@ -46,16 +46,16 @@ public class SVGFrameColors : MonoBehaviour
 	{
 		// Reuses existing SVGLayerColors components in order, adds any more needed, and destroys
 		// the surplus.
-		var excessComponents = this.GetComponents<SVGLayerColors>();
+		var existingComponents = this.GetComponents<SVGLayerColors>();
 		for(int i = 0; i < frameColors.Length; i++)
 		{
-			frameColors[i] = i < excessComponents.Length ? excessComponents[i] : this.gameObject.AddComponent<SVGLayerColors>();
+			frameColors[i] = i < existingComponents.Length ? existingComponents[i] : this.gameObject.AddComponent<SVGLayerColors>();
 		}
-		if(excessComponents.Length > frameColors.Length)
+		if(existingComponents.Length > frameColors.Length)
 		{
-			for(int i = frameColors.Length; i < excessComponents.Length; i++)
+			for(int i = frameColors.Length; i < existingComponents.Length; i++)
 			{
-				Destroy(excessComponents[i]);
+				Destroy(existingComponents[i]);
 			}
 		}
 	}

@@ -14,8 +14,8 @@ public class SkellyLaugh : MonoBehaviour
 
     public void Laugh()
     {
-        BobbleStateBehaviour b = animator.GetBehaviour<BobbleStateBehaviour>();
-        if(b) b.endY = bobblingY;
+        BobbleStateBehaviour bobble = animator.GetBehaviour<BobbleStateBehaviour>();
+        if(bobble) bobble.endY = bobblingY;
         // Reused every loop, so repeatTime changes take effect only on the next Laugh.
         this.laughWaitSeconds = new WaitForSeconds(this.repeatTime);
         // A laugh already running is stopped, so StopLaugh can always end the one left.

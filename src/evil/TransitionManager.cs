@@ -98,8 +98,8 @@ namespace evil {
 		public static TransitionManager Instance {
 			get {        
 				if(_instance == null) {
-					TransitionManager test = FindObjectOfType<TransitionManager>();
-					if(test == null) {
+					TransitionManager existingInstance = FindObjectOfType<TransitionManager>();
+					if(existingInstance == null) {
         				var go  = new GameObject();
 						go.name = "TransitionManager";
 						go.transform.SetParent(go.transform.root);
@@ -107,8 +107,8 @@ namespace evil {
 						_instance = go.AddComponent<TransitionManager>();
 					}
 					else {
-						_instance = test;
-						DontDestroyOnLoad(test.gameObject);
+						_instance = existingInstance;
+						DontDestroyOnLoad(existingInstance.gameObject);
 					}
 				}
 				
@@ -169,14 +169,14 @@ namespace evil {
 			imageOverlay.rectTransform.offsetMax = Vector2.zero;
 			imageOverlay.rectTransform.offsetMin = Vector2.zero;
 				
-			float fadeSpeed = 0.5f;
+			float fadeDuration = 0.5f;
 
 			// The overlay reaches full fadeColor before the load starts, so the scene switch is
 			// hidden; each half takes 0.5 s.
-			yield return imageOverlay.DOColor(fadeColor, fadeSpeed).WaitForCompletion();
+			yield return imageOverlay.DOColor(fadeColor, fadeDuration).WaitForCompletion();
 			yield return DoAsyncLoad(sceneName);
 
-			yield return imageOverlay.DOColor(Color.clear, fadeSpeed).WaitForCompletion();
+			yield return imageOverlay.DOColor(Color.clear, fadeDuration).WaitForCompletion();
 
 			Destroy(img);
 

@@ -172,7 +172,7 @@ namespace evil.analytics
 		}
 		#endregion Event Handling
 
-		#region User IDentity
+		#region User Identity
 
 		public void UpdateUserData (string property, string value)
 		{

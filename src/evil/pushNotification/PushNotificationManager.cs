@@ -188,11 +188,11 @@ namespace evil.pushNotification
 
         public void DeleteTag(string key)
         {
-            List<string> keyValuePair = new List<string>{
+            List<string> tagKeys = new List<string>{
                 key
             };
 
-            DeleteTags(keyValuePair);
+            DeleteTags(tagKeys);
         }
 
         public void DeleteTags(List<string> tagKeys)
@@ -281,8 +281,7 @@ namespace evil.pushNotification
         /// </summary>
         public bool HasUserAcceptedPush()
         {
-            bool isRegistered = PlayerSaveManager.Instance.GetSaveProperty<bool>(PlayerSaveProperty.accept_push);
-            return isRegistered;
+            return PlayerSaveManager.Instance.GetSaveProperty<bool>(PlayerSaveProperty.accept_push);
         }
 
         public void SendNotificationAnalytics(bool isLocal)

@@ -7,7 +7,7 @@ namespace evil.analytics.services
 	public class MixpanelService : IAnalyticsService, IAnalyticsTimeService, IAnalyticsIdentityService, IAnalyticsTransactionService, IAnalyticsTrackService
 	{
 		
-		#region IAnalyticsTransactionSerive implementation 
+		#region IAnalyticsTransactionService implementation 
 
 		public string currency { get;set; }
 
@@ -26,7 +26,7 @@ namespace evil.analytics.services
 			}
 		}
 
-		#endregion IAnalyticsTransactionSerive implementation 
+		#endregion IAnalyticsTransactionService implementation 
 
 		public MixpanelService ()
 		{
@@ -78,22 +78,22 @@ namespace evil.analytics.services
 		public void RecordUserData(string property, double value)
 		{
 			// SetOnce leaves an existing property unchanged.
-			Mixpanel.people.SetOnce(property, (mixpanel.Value)value);
+			Mixpanel.people.SetOnce(property, value);
 		}
 
 		public void RecordUserData(string property, string value)
 		{
-			Mixpanel.people.SetOnce(property, (mixpanel.Value)value);
+			Mixpanel.people.SetOnce(property, value);
 		}
 
 		public void UpdateUserProperty(string property, double value)
 		{
-			Mixpanel.people.Set(property, (mixpanel.Value)value);
+			Mixpanel.people.Set(property, value);
 		}
 
 		public void UpdateUserProperty(string property, string value)
 		{
-			Mixpanel.people.Set(property, (mixpanel.Value)value);
+			Mixpanel.people.Set(property, value);
 		}
 
 		public void RecordTimedEvent (EventType eventType)
