@@ -21,7 +21,7 @@ namespace evil.words.overworld
                 if (_state != value)
                 {
 
-                    if((bool)Textbox){
+                    if(Textbox){
 
                         // Completed chips hide their number.
                         if(value.Equals(NodeState.COMPLETE)){

@@ -121,17 +121,15 @@ namespace evil.words.overworld
 
             string puzzle = LevelDataManager.Instance.Puzzles[current_level].Id;
 
-            var puzzleNode = LevelNodeManager.GetNodeForId(puzzle);
-
-            Node enterWorldMap = puzzleNode;
+            Node enterWorldMap = LevelNodeManager.GetNodeForId(puzzle);
 
 
 
             //get the destination node possibilities
             var puzzleIndex = LevelDataManager.Instance.GetPuzzleIndex(puzzle);
-            // One past the last puzzle of node 9, plus ten: puzzle indices at or above it mean
-            // this world is done, so the marker heads for the exit.
-            var puzzleIndexBound = LevelDataManager.Instance.GetPuzzleIndexOfLevelNode(LevelNodeManager.currentWorld, 9) + 10;
+            // One past the last puzzle of node 9: puzzle indices at or above it mean this world
+            // is done, so the marker heads for the exit.
+            var puzzleIndexBound = LevelDataManager.Instance.GetPuzzleIndexOfLevelNode(LevelNodeManager.currentWorld, 9) + LevelDataManager.PACK_LENGTH;
 
             if (puzzleIndex >= puzzleIndexBound)
             {

@@ -70,21 +70,21 @@ namespace evil.words.overworld {
 		void OnPlayerTeleport(LevelNodePlayer player)
 		{
 			// True when the player has left this node, false when the player has landed on it.
-			var teleporting = (player.CurrentNode != node);
+			var teleportedAway = (player.CurrentNode != node);
 
 			if(triggerCondition == NodeActionTrigger.TeleportOut)
 			{
-				if(teleporting) DoAction();
+				if(teleportedAway) DoAction();
 			}
 			else if(triggerCondition == NodeActionTrigger.TeleportIn)
 			{
-				if(!teleporting) DoAction();
+				if(!teleportedAway) DoAction();
 			}
 			else if(triggerCondition == NodeActionTrigger.LeavingOrHavePassed || triggerCondition == NodeActionTrigger.ArrivingOrHavePassed)
 			{
 				// Sibling order stands for path order: a node with a lower index than the
 				// destination counts as passed, so teleporting past it fires the action.
-				if(teleporting && node.transform.GetSiblingIndex() < player.CurrentNode.transform.GetSiblingIndex())
+				if(teleportedAway && node.transform.GetSiblingIndex() < player.CurrentNode.transform.GetSiblingIndex())
 				{
 					DoAction();
 				}
