@@ -88,8 +88,8 @@ namespace evil.words
 
             // A negative result means the hint is already overdue; Timer then skips its wait and
             // shows the claim dialog at once.
-            DateTime last = DateTime.FromBinary(lastGiftLong).AddHours(DailyHintsIntervalHours);
-            TimeSpan difference = last.Subtract(now);
+            DateTime nextGiftTime = DateTime.FromBinary(lastGiftLong).AddHours(DailyHintsIntervalHours);
+            TimeSpan difference = nextGiftTime.Subtract(now);
             return (float)difference.TotalSeconds;
         }
 

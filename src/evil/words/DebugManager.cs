@@ -25,7 +25,7 @@ namespace evil.words
             }
         }
 
-        bool InOnScreenTopLeft(float x, float y)
+        bool IsOnScreenTopLeft(float x, float y)
         {
             // Input coordinates have their origin at the bottom left, so a large y is near the
             // top; the zone is a 100-pixel square in raw pixels.
@@ -34,7 +34,7 @@ namespace evil.words
 
         void CheckDeveloperScreenTrigger(float x, float y)
         {
-            if (InOnScreenTopLeft(x, y) 
+            if (IsOnScreenTopLeft(x, y) 
                 && !DialogManager.Instance.IsOpen(DialogId.DEBUG_MENU))
             {
                 // Fires only after the touch has been held in the corner for more than
@@ -71,7 +71,7 @@ namespace evil.words
         {
             if (Input.GetMouseButtonDown(0))
             {
-                if (InOnScreenTopLeft(Input.mousePosition.x, Input.mousePosition.y))
+                if (IsOnScreenTopLeft(Input.mousePosition.x, Input.mousePosition.y))
                 {
                     mouseDownTime = Time.time;
                 }
@@ -95,7 +95,7 @@ namespace evil.words
                 Touch touch = Input.GetTouch(0);
                 if (touch.phase == TouchPhase.Began)
                 {
-                    if (InOnScreenTopLeft(touch.position.x, touch.position.y))
+                    if (IsOnScreenTopLeft(touch.position.x, touch.position.y))
                     {
                         mouseDownTime = Time.time;
                     }

@@ -156,7 +156,7 @@ namespace evil.words {
 
         private System.Collections.IEnumerator DoTileLesson(bool useTaps) {
             // The prefab is cloned each step to build the invisible target slot.
-            Transform tile = GameManager.LetterTilePrefab;
+            Transform tilePrefab = GameManager.LetterTilePrefab;
             SetDelegates();
             lastActivityTime = Time.time;
             Lesson.StepIndex = 0;
@@ -198,7 +198,7 @@ namespace evil.words {
                         ghostTile.RenderGroup.DOFade(0.0f, 0.0f);
                     });
                 var dz = Lesson.CurrentDropZone;
-                hiddenPlaceholderTile = GameObject.Instantiate(tile);
+                hiddenPlaceholderTile = GameObject.Instantiate(tilePrefab);
                 // Zeroed before parenting without keeping world position, so it lays out like a
                 // real tile in the drop zone.
                 hiddenPlaceholderTile.position = Vector3.zero;

@@ -574,7 +574,7 @@ namespace evil.words
 			saveManager.DoSaveData(PlayerSaveProperty.current_level, nextPuzzleIndex);
 
 			//Analytics stuff
-			AnalyticsManager.Instance.UpdateUserData("total_puzzles_completed", (double)puzzlesCompleted);
+			AnalyticsManager.Instance.UpdateUserData("total_puzzles_completed", puzzlesCompleted);
 			AnalyticsManager.Instance.SendEvent(evil.analytics.EventType.PUZZLE_COMPLETE, eventData);
 			AnalyticsManager.Instance.StopEvent(evil.analytics.EventType.PUZZLE_COMPLETE);
 

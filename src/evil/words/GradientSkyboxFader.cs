@@ -79,7 +79,7 @@ namespace evil.words {
             this.StartCoroutine(this.FadeTimerColor(time, TimedStart, TimedStart, TimedEnd, TimedEnd, null));
         }
 
-        private IEnumerator AutoFadeColor(float fadeSeconds) {
+        private IEnumerator AutoFadeColor(float fadeRate) {
             // The first drift always begins from the normal pair, not the current colours.
             var startTop = NormalTop;
             var startBottom = NormalBottom;
@@ -88,7 +88,7 @@ namespace evil.words {
 
             var i = 0f;
             while (true) {
-                i += fadeSeconds * Time.deltaTime;
+                i += fadeRate * Time.deltaTime;
                 this.SetTop(Color.Lerp(startTop, newTop, i));
                 this.SetBottom(Color.Lerp(startBottom, newBottom, i));
 
@@ -127,8 +127,7 @@ namespace evil.words {
         private Color GetRandomColor() {
             // Random hue, saturation 0.3 to 0.4, value 0.7 to 0.8, giving muted, fairly bright
             // colours.
-            var color = Random.ColorHSV(Random.value, Random.value, 0.3f, 0.4f, 0.7f, 0.8f);
-            return color;
+            return Random.ColorHSV(Random.value, Random.value, 0.3f, 0.4f, 0.7f, 0.8f);
         }
     }
 }

@@ -11,8 +11,8 @@ namespace evil.words{
 		public TextMeshProUGUI LetterText;
 		public CanvasGroup RenderGroup;
 
-		private static Color NeutralColor=(Color)(new Color32(50, 50, 50, 255));
-		private static Color HighlightedColor=(Color)(new Color32(69, 247, 255, 255));
+		private static Color NeutralColor=new Color32(50, 50, 50, 255);
+		private static Color HighlightedColor=new Color32(69, 247, 255, 255);
 
 		private bool isOpen=false;
 
@@ -28,7 +28,7 @@ namespace evil.words{
 			isOpen=true;
 			LetterText.color=HighlightedColor;
 			LetterText.CrossFadeAlpha(1f, 0.5f, true);
-			DOTween.To(()=>(Color)LetterText.color, x=>LetterText.color=x, NeutralColor, 0.5f).SetDelay(0.1f);
+			DOTween.To(()=>LetterText.color, x=>LetterText.color=x, NeutralColor, 0.5f).SetDelay(0.1f);
 		}
 
 		public void AnimateIn(float delay){

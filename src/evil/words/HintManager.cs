@@ -99,8 +99,8 @@ namespace evil.words
 
         public void TweetForHints(TweetForHintsContext context)
         {
-            var currentLevelId = PlayerSaveManager.Instance.GetSaveProperty<int>(PlayerSaveProperty.current_level) + 1;
-            string message = string.Format(LocaleManager.GetLocalizedString(LocaleKeys.TWITTER_SHARE), currentLevelId);
+            var currentLevelNumber = PlayerSaveManager.Instance.GetSaveProperty<int>(PlayerSaveProperty.current_level) + 1;
+            string message = string.Format(LocaleManager.GetLocalizedString(LocaleKeys.TWITTER_SHARE), currentLevelNumber);
             
             if (EvilPlatform.isIOS)
             {

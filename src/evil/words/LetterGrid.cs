@@ -23,8 +23,7 @@ namespace evil.words{
 		/// </summary>
 		public static LetterTile[] FindTilesWithValue(string value){
 			return currentTiles.FindAll((LetterTile t)=>{
-				bool touchEnabled=true;
-				return (t.Text.Equals(value) && t.TouchEnabled == touchEnabled);
+				return (t.Text.Equals(value) && t.TouchEnabled);
 			}).ToArray();
 		}
 
@@ -34,11 +33,11 @@ namespace evil.words{
 
 		IEnumerator DoTilePopulation(evil.words.models.Tile[] tileTextList){
 			SpawnPool pool=GameManager.PrefabPool;
-			Transform tile=GameManager.LetterTilePrefab;
+			Transform tilePrefab=GameManager.LetterTilePrefab;
 
 			LetterTile currentTile=null;
 			for (int i=0; i < tileTextList.Length; i++){
-				Transform tileInstance=pool.Spawn(tile);
+				Transform tileInstance=pool.Spawn(tilePrefab);
 				tileInstance.position=Vector3.zero;
 				tileInstance.SetParent(transform, false);
 				currentTile=tileInstance.GetComponentInChildren<LetterTile>();

@@ -65,7 +65,7 @@ namespace evil.words{
         private DropZone _dropParent;
         public bool IsHovering=false;
         private Vector3 TouchOffset;
-        private float currentTime;
+        private float pointerDownTime;
 
         public enum TileState{
             NEUTRAL, ACTIVE, SET, PLACEHOLDER
@@ -200,10 +200,10 @@ namespace evil.words{
             }
             Clicked=false;
 
-            currentTime=Time.realtimeSinceStartup;
-            Vector3 pointerPosition3D=transform.position;
-            var screenPointerPosition=new Vector3(eventData.position.x, eventData.position.y, pointerPosition3D.z);
-            TouchOffset=Camera.main.ScreenToWorldPoint(screenPointerPosition)-pointerPosition3D;
+            pointerDownTime=Time.realtimeSinceStartup;
+            Vector3 tilePosition=transform.position;
+            var screenPointerPosition=new Vector3(eventData.position.x, eventData.position.y, tilePosition.z);
+            TouchOffset=Camera.main.ScreenToWorldPoint(screenPointerPosition)-tilePosition;
 
             // From the grid a pooled placeholder holds its slot; from a zone its cells are
             // released and the zone placeholder takes its index.
@@ -235,7 +235,7 @@ namespace evil.words{
                 return;
             }
 
-            Vector3 pointerPosition3D=(Vector3)eventData.position;
+            Vector3 pointerPosition3D=eventData.position;
             Vector3 pointerPosition=Camera.main.ScreenToWorldPoint(pointerPosition3D)-TouchOffset;
 
             pointerPosition.z=transform.position.z;
@@ -252,7 +252,7 @@ namespace evil.words{
             }
             // A tap is a release within 0.4 s and under 50 pixels from the press; anything else
             // counts as a drag.
-            if ((Time.realtimeSinceStartup-currentTime <= TapBuffer)&&(Vector3.Distance((Vector3)eventData.pressPosition, (Vector3)eventData.position) < TapDistanceMax)){
+            if ((Time.realtimeSinceStartup-pointerDownTime <= TapBuffer)&&(Vector3.Distance(eventData.pressPosition, eventData.position) < TapDistanceMax)){
                 Clicked=true;
                 RoundClickCount++;
             }

@@ -128,7 +128,7 @@ namespace evil.words
 
         public int GetLevelPackIndex(Worlds world, int levelNodeIndex)
         {
-            return (int)world * 10 + levelNodeIndex;
+            return (int)world * NumLevelPacksInWorld + levelNodeIndex;
         }
 
         public int GetLevelPackIndexOfPuzzle(int puzzleIndex)
@@ -197,22 +197,21 @@ namespace evil.words
 
         private void ParseJSON(string jsonString)
         {
-            JsonData obj = JsonMapper.ToObject(jsonString)["puzzles"];
+            JsonData puzzleEntries = JsonMapper.ToObject(jsonString)["puzzles"];
             Puzzles = new List<WordPuzzle>();
             
-            for (int i = 0; i < obj.Count; i++)
+            for (int i = 0; i < puzzleEntries.Count; i++)
             {
-                JsonData entry = obj[i];
+                JsonData entry = puzzleEntries[i];
 
-                var q = JsonMapper.ToObject<Question>(entry["question"].ToJson());
-                var a = JsonMapper.ToObject<Answer[]>(entry["answers"].ToJson());
-                var t = JsonMapper.ToObject<Tile[]>(entry["tiles"].ToJson());
+                var question = JsonMapper.ToObject<Question>(entry["question"].ToJson());
+                var answers = JsonMapper.ToObject<Answer[]>(entry["answers"].ToJson());
+                var tiles = JsonMapper.ToObject<Tile[]>(entry["tiles"].ToJson());
 
                 IDictionary entryDictionary = entry;
 
                 string[] order = null;
-                var contains = entryDictionary.Contains("answer_order");
-                if (contains)
+                if (entryDictionary.Contains("answer_order"))
                 {
                     var answerOrder = entry["answer_order"].Cast<JsonData>();
                     order = answerOrder.Select(c => c["text"].ToString()).ToArray();
@@ -225,7 +224,7 @@ namespace evil.words
                 }
                 
                 string id = entry["id"].ToString();
-                Puzzles.Add(new WordPuzzle(q, a, t, id, entry["next_puzzle"].ToString(), timingInfo, order));
+                Puzzles.Add(new WordPuzzle(question, answers, tiles, id, entry["next_puzzle"].ToString(), timingInfo, order));
             }
 
             LevelPacks = new List<List<WordPuzzle>>();

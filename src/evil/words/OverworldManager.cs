@@ -71,8 +71,7 @@ namespace evil.words
         
         private int OnLevelIndexRequested(string levelId)
         {
-            var index = LevelDataManager.Instance.Puzzles.FindIndex(x => x.Id.Equals(levelId));
-            return index;
+            return LevelDataManager.Instance.Puzzles.FindIndex(x => x.Id.Equals(levelId));
         }
     }
 }

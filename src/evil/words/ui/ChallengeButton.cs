@@ -26,9 +26,7 @@ namespace evil.words.ui
 		public void Start()
 		{
 			ButtonTextKey = LocaleKeys.CHALLENGE;
-			string str = LocaleManager.GetLocalizedString(ButtonTextKey);
-
-			Textbox.text = str;
+			Textbox.text = LocaleManager.GetLocalizedString(ButtonTextKey);
 
             string lastCompletedLevelId = PlayerSaveManager.Instance.GetSaveProperty<string>(PlayerSaveProperty.previous_level_id);
             // Disable button if no level has been beaten yet

@@ -137,11 +137,11 @@ public class DeveloperScreen : Dialog
 
 	private void OnDailyHintIntervalChanged(string text)
 	{
-		float num;
+		float intervalHours;
 		// Partial or non-numeric input is ignored, leaving the previous interval in place.
-		if(!float.TryParse(text, out num)) return;
+		if(!float.TryParse(text, out intervalHours)) return;
 
-		DailyHintManager.Instance.DailyHintsIntervalHours = num;
+		DailyHintManager.Instance.DailyHintsIntervalHours = intervalHours;
 	}
 }
 

@@ -93,8 +93,8 @@ namespace evil.words.ui
 			{Condition.HINTS_USED, (targetValue, targetValue2) => HintCheck(int.Parse(targetValue))},
 			{Condition.ROUND_COMPLETE_PUSH_ENABLED, (targetValue, targetValue2) => RoundCheck(targetValue, true)},
 			{Condition.AFTER_DATE_TIME, (targetValue, targetValue2) => HavePassedDateTime(targetValue)},
-			{Condition.HINTS_LESS_THAN, (targetValue, targetValue2) => ComparePuzzleIndex(HintManager.Instance.GetAvailableHints(), targetValue, Condition.HINTS_LESS_THAN)},
-			{Condition.HINTS_MORE_THAN, (targetValue, targetValue2) => ComparePuzzleIndex(HintManager.Instance.GetAvailableHints(), targetValue, Condition.HINTS_MORE_THAN)},
+			{Condition.HINTS_LESS_THAN, (targetValue, targetValue2) => CompareHintCount(HintManager.Instance.GetAvailableHints(), targetValue, Condition.HINTS_LESS_THAN)},
+			{Condition.HINTS_MORE_THAN, (targetValue, targetValue2) => CompareHintCount(HintManager.Instance.GetAvailableHints(), targetValue, Condition.HINTS_MORE_THAN)},
 			{Condition.PASSED_PUZZLE, (targetValue, targetValue2) => HavePassedPuzzle(targetValue)},
 			{Condition.TIME_RANGE, (targetValue, targetValue2) => InTimeRange(targetValue, targetValue2)},
 		};
@@ -164,7 +164,7 @@ namespace evil.words.ui
 		/// <summary>
 		/// Unparseable thresholds return false; any other condition throws.
 		/// </summary>
-		private static bool ComparePuzzleIndex(int hints, string strHints, Condition condition)
+		private static bool CompareHintCount(int hints, string strHints, Condition condition)
 		{
 			int hintsInt;
 			if (!int.TryParse(strHints, out hintsInt))

@@ -268,8 +268,8 @@ public class HintMint : Dialog
 
     private void Start()
     {
-        int boolValue = PlayerSaveManager.Instance.GetSaveProperty<int>(PlayerSaveProperty.tweets_for_hints);
-        TweetButton.SetActive(boolValue == 0);
+        int tweetsForHints = PlayerSaveManager.Instance.GetSaveProperty<int>(PlayerSaveProperty.tweets_for_hints);
+        TweetButton.SetActive(tweetsForHints == 0);
     }
 }
 

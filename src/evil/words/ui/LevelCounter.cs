@@ -16,12 +16,12 @@ namespace evil.words.ui
 		public void UpdateLevelNumber(int levelIndex)
 		{
 			// Converts the zero-based index to the shown level number; index 4 displays 5.
-			float percent = levelIndex + 1;
-			LevelText.text = percent.ToString();
+			float levelNumber = levelIndex + 1;
+			LevelText.text = levelNumber.ToString();
 
 			// Progress within the current pack: with pack start 10, size 20 and shown level 15,
 			// fill is 25.
-			float fillPercent = ((percent - GameManager.StartLevelPuzzleIndex) / GameManager.LevelPackSize) * 100;
+			float fillPercent = ((levelNumber - GameManager.StartLevelPuzzleIndex) / GameManager.LevelPackSize) * 100;
 
 			// Cast truncates toward zero, so the ring only advances in whole percent.
 			LevelCircle.fillPercent = (int) fillPercent;
